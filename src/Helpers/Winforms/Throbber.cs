@@ -1,0 +1,35 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Helpers.Winforms
+{
+	internal partial class Throbber : UserControl
+	{
+		public Throbber()
+		{
+			InitializeComponent();
+		}
+
+		public override string Text
+		{
+			get
+			{
+				return throbber1.Text;
+			}
+			set
+			{
+				// Shrinks the font 2% per step from 20 until the text fits the label width less
+				// its padding. It stops near 8, after at most 46 steps.
+				float size = 20f;
+				while (size > 8f)
+				{
+					if (TextRenderer.MeasureText(value, new System.Drawing.Font(this.Font.FontFamily, size)).Width < throbber1.Width - throbber1.Padding.Horizontal)
+						break;
+					size *= 0.98f;
+				}
+				throbber1.Font = new System.Drawing.Font(this.Font.FontFamily, size);
+				throbber1.Text = value;
+			}
+		}
+	}
+}
