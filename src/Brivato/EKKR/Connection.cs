@@ -189,17 +189,17 @@ namespace Brivato.EKKR {
                 logger.Debug("CRC={0}", value);
                 // The device is switched only while connected. Otherwise the flag is just stored,
                 // and the handshake applies it later through setCRC(CRC).
+                crc = value;
                 if (IsConnected)
                     setCRC(value);
-                crc = value;
             }
         }
 
         protected void setCRC(bool b) {
             logger.Debug("SetCRC({0})", b);
-            // The CSIN request always goes out with a CRC, and its reply is read without one. The
-            // CSIN choice follows the stored field rather than the parameter.
-            _command(crc ? "CSIN1" : "CSIN0", true, false);
+            // The CSIN request always goes out with a CRC, and its reply is read without one; the
+            // SYNC that follows runs in the new mode.
+            _command(b ? "CSIN1" : "CSIN0", true, false);
             Command("SYNC");
         }
 

@@ -7,7 +7,7 @@ using NLog;
 using System.Runtime.CompilerServices;
 using System.Diagnostics;
 
-using eg = ECRConnection;
+using eg = Brivato.EKKR.ConnectionExtensions;
 
 namespace Brivato.EKKR
 {

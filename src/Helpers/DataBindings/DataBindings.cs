@@ -61,7 +61,7 @@ namespace Helpers.DataBindings {
                     // out of the Format event.
                     e.Value = default(Tout);
                     // Debug.Print runs only in DEBUG builds.
-                    Debug.Print("Ошибка форматирования<{1},{2}>: Форматировалось '{3}', Исключение: {0}", ex, typeof(Tin).Name, typeof(Tout).Name, e.Value);
+                    System.Diagnostics.Debug.Print("Ошибка форматирования<{1},{2}>: Форматировалось '{3}', Исключение: {0}", ex, typeof(Tin).Name, typeof(Tout).Name, e.Value);
                 }
             };
             return formatter;

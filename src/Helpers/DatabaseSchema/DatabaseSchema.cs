@@ -66,4 +66,15 @@ namespace Helpers.DatabaseSchema
 			}
 		}
 	}
+
+	public class Table
+	{
+		public string TableName;
+		public Column[] Columns;
+	}
+
+	public class Column
+	{
+		public string Name;
+	}
 }
