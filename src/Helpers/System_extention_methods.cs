@@ -61,25 +61,31 @@ namespace System
 			return s.PadRight(length);
 		}
 
-		/// <summary>
-		/// Consecutive slices of the given widths: "GETD2024".SplitTo(4, 4) gives "GETD", "2024".
-		/// </summary>
-		public static string[] SplitTo(this string s, params int[] widths)
-		{
-			var result = new string[widths.Length];
-			int ofs = 0;
-			for (int i = 0; i < widths.Length; i++)
-			{
-				result[i] = s.Substring(ofs, widths[i]);
-				ofs += widths[i];
-			}
-			return result;
-		}
-
 		public static void Add<K, V>(this IList<KeyValuePair<K, V>> list, K key, V value)
 		{
 			list.Add(new KeyValuePair<K, V>(key, value));
 		}
+	}
+}
+
+/// <summary>
+/// Visible from every namespace: its callers import neither System nor Helpers alike.
+/// </summary>
+public static class string_extention_methods
+{
+	/// <summary>
+	/// Consecutive slices of the given widths: "GETD2024".SplitTo(4, 4) gives "GETD", "2024".
+	/// </summary>
+	public static string[] SplitTo(this string s, params int[] widths)
+	{
+		var result = new string[widths.Length];
+		int ofs = 0;
+		for (int i = 0; i < widths.Length; i++)
+		{
+			result[i] = s.Substring(ofs, widths[i]);
+			ofs += widths[i];
+		}
+		return result;
 	}
 }
 

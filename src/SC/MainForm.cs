@@ -253,13 +253,13 @@ namespace SC
       // the real exception. An AggregateException with several inner exceptions is shown as-is.
       if (E is TargetInvocationException && E.InnerException != null)
       {
-        show_exception(E.InnerException);
+        show_exception(descr, E.InnerException);
         return;
       }
 
       if (E is AggregateException && (((AggregateException)E).InnerExceptions.Count == 1))
       {
-        show_exception(E.InnerException);
+        show_exception(descr, E.InnerException);
         return;
       }
 
@@ -483,7 +483,8 @@ namespace SC
       var itw = new IndentedTextWriter(sw);
       save_state_to(itw, ti);
 
-      Clipboard.SetText(sw.ToString());
+      if (sw.ToString() != "")
+        Clipboard.SetText(sw.ToString());
     }
 
     void сохранитьToolStripMenuItem_Click(object sender, EventArgs e)
@@ -540,9 +541,9 @@ namespace SC
       BackgroundOperation.Run(() =>
       {
         var answer = FR.GetAnswer("CONF");
-        // Byte 77 of the CONF answer is taken as the closed-shift flag. Any value other than 1
+        // Character 77 of the CONF answer is the closed-shift flag. Any value other than '1'
         // counts as an open shift and refuses the report.
-        var смена_закрыта = answer[77] == 1;
+        var смена_закрыта = answer[77] == '1';
 
         if (смена_закрыта)
         {
@@ -1002,7 +1003,8 @@ namespace SC
       if (копироватьToolStripMenuItem.Tag is StateItem)
       {
         var si = (StateItem)копироватьToolStripMenuItem.Tag;
-        Clipboard.SetText(si.Value);
+        if (!string.IsNullOrEmpty(si.Value))
+          Clipboard.SetText(si.Value);
       }
     }
 

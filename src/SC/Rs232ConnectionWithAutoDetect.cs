@@ -304,7 +304,7 @@ namespace SC
           }
           catch
           {
-            serial_port.Dispose(true);
+            serial_port.Dispose();
           }
 
           ct.Sleep(3000);

@@ -13,7 +13,7 @@ namespace SC
         /// </summary>
         public full_dpa_status(TLV answer) {
             if (answer.Tag != 0x47 || (answer.Length != 50 && answer.Length != 52)) { 
-                throw new InvalidMDMDException();
+                throw new BadMDMDAnswerException();
             }
             TOTAL_PKG = BitConverter.ToInt32(answer.Value, 0);
             TOTAL_CHK = BitConverter.ToInt32(answer.Value, 4);

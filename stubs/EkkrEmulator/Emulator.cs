@@ -17,6 +17,8 @@ namespace EkkrEmulator
         static readonly Encoding cp866 = Encoding.GetEncoding(866);
         readonly TcpListener listener;
         public Device Device { get; private set; }
+        /// <summary>Told each request and its reply frames.</summary>
+        public Action<string, IList<string>> Log;
         public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
 
         /// <summary>Port 0 picks a free port; Port tells which.</summary>
@@ -180,6 +182,7 @@ namespace EkkrEmulator
             }
             var reply = new List<string> { "WAIT" };
             reply.AddRange(Device.Execute(text));
+            Log?.Invoke(text, reply);
             reply.Add("READY");
             s.Send(reply, s.Crc);
         }

@@ -18,6 +18,7 @@ namespace EkkrEmulator
             else
                 port = 4545;
             using (var e = new Emulator(new Device(args), port)) {
+                e.Log = (request, reply) => Console.WriteLine("{0} -> {1}", request, string.Join(" ", reply));
                 Console.WriteLine("ЭККР stand-in on 127.0.0.1:{0} ({1})", e.Port, string.Join(", ", args));
                 Thread.Sleep(Timeout.Infinite);
             }

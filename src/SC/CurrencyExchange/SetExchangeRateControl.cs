@@ -8,7 +8,6 @@ using NLog;
 using SC.Controls;
 using System.Threading;
 using Brivato.EKKR;
-using SC.Helpers;
 using SC.Utils;
 using System.Linq;
 
