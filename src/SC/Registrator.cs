@@ -112,16 +112,29 @@ namespace SC
         }
 
         /// <summary>
-        /// False when the register answers SOFTCOMMAN, i.e. does not know the command; any other
-        /// answer, an error included, means the command family is there.
+        /// False when the register does not know the command (SOFTCOMMAN); any other answer, an
+        /// error included, means the command family is there.
         /// </summary>
         bool probe(string request)
         {
             try {
                 Command(request);
                 return true;
-            } catch (EkkrOperationErrorException e) {
-                return e.Response == null || !e.Response.ContainsMessage("SOFTCOMMAN");
+            } catch (EkkrNotSupportedException) {
+                return false;
+            } catch (EkkrOperationErrorException) {
+                return true;
+            }
+        }
+
+        /// <summary>True when the register carries the command out.</summary>
+        bool answers(string request)
+        {
+            try {
+                Command(request);
+                return true;
+            } catch (EkkrException) {
+                return false;
             }
         }
 
@@ -138,14 +151,14 @@ namespace SC
             Режим_артикульной_таблицы = (ArtikulMode)(conf[66] - '0');
             try {
                 drel_answer = GetAnswer("drel");
-            } catch (EkkrOperationErrorException) {
+            } catch (EkkrNotSupportedException) {
                 drel_answer = null;
             }
             var now = DateTime.ParseExact(GetAnswer("GETD"), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
 
             БензиноваяКасса = probe("CONf");
             SupportsMDMD = probe("MDMD260100");
-            КЛЭФ = SupportsMDMD && probe("MDMD270100");
+            КЛЭФ = SupportsMDMD && answers("MDMD270100");
             GUID_supported = probe("GUID");
             GCPR_supported = probe("GCPR");
             PRGT_Supported = probe("PRGT00000");

@@ -57,8 +57,11 @@ namespace EkkrEmulator
             });
             Add("NULL", r => { OpenShift(); Receipts++; QueuedChecks++; return print("НУЛЕВОЙ ЧЕК"); });
             Add("KASS", r => { DrawerOpened++; return done(r); });
+            register_receipts();
             register_options();
         }
+
+        partial void register_receipts();
 
         /// <summary>A receipt opens the shift when it is closed.</summary>
         public void OpenShift()
@@ -109,8 +112,10 @@ namespace EkkrEmulator
                 Add("PRGT", r => new[] { "PRGT000000000" });
             if (Options.Contains("currency"))
                 Add("VCPG", r => { throw new DeviceError("SOFTNOTAV"); });
-            if (Options.Contains("modem") || Options.Contains("klef"))
+            if (Options.Contains("modem") || Options.Contains("klef")) {
                 Add("MDMD", mdmd);
+                Add("PRSN", r => { Personalized = true; return done(r); });
+            }
         }
     }
 }

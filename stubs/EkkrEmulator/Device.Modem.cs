@@ -15,6 +15,11 @@ namespace EkkrEmulator
         /// <summary>The register locks itself this long after the last successful transfer.</summary>
         public TimeSpan LockAfter = TimeSpan.FromHours(72);
         public int UsedSectors = 1024, FreeSectors = 3072, LastDocument = 1;
+        /// <summary>The modem's network settings: address, mask, gateway, two DNS servers.</summary>
+        public uint[] Network = { 0x3202000A, 0x00FFFFFF, 0x0102000A, 0x0102000A, 0x0202000A };
+        public string AcquirerHost = "127.0.0.1", StatisticsHost = "127.0.0.1";
+        public ushort AcquirerPort = 5000, StatisticsPort = 5001;
+        public byte[] Mac = { 0x02, 0x00, 0x00, 0x12, 0x34, 0x5A };
 
         int seconds_to_lock { get { return (int)(LastLink + LockAfter - Now).TotalSeconds; } }
 
@@ -43,6 +48,8 @@ namespace EkkrEmulator
             var data = Enumerable.Range(0, length).Select(i => byte.Parse(r.Substring(8 + 2 * i, 2), NumberStyles.HexNumber)).ToArray();
             switch (tag) {
                 case 0x26:
+                    // 36 bytes; with the modem's network block 68; on a КЛЭФ device the MAC
+                    // comes between them (74).
                     return new[] { tlv(0x46, bytes(w => {
                         foreach (var part in new uint[] { 0x4D4F4445, 0x4D000000, 0, uint.Parse(FactoryNumber) })
                             w.Write(part);
@@ -51,7 +58,27 @@ namespace EkkrEmulator
                         w.Write(0x0003001Fu);
                         w.Write(0u);
                         w.Write(0u);
+                        if (Options.Contains("klef"))
+                            w.Write(Mac);
+                        foreach (var a in Network)
+                            w.Write(a);
+                        w.Write(System.Net.IPAddress.Parse(AcquirerHost).GetAddressBytes());
+                        w.Write(AcquirerPort);
+                        w.Write(System.Net.IPAddress.Parse(StatisticsHost).GetAddressBytes());
+                        w.Write(StatisticsPort);
                     })) };
+                case 0x23:
+                    if (length != 1)
+                        throw new DeviceError("SOFTPARAM");
+                    if (data[0] == 0xBB) {
+                        // Sends one waiting document to the server.
+                        if (QueuedZ > 0) QueuedZ--;
+                        else if (QueuedChecks > 0) QueuedChecks--;
+                        else if (QueuedService > 0) QueuedService--;
+                        LastLink = Now;
+                    } else if (data[0] < 0xFD)
+                        throw new DeviceError("SOFTPARAM");
+                    return new[] { tlv(0x42, new byte[] { 1 }) };
                 case 0x27:
                     if (!Options.Contains("klef"))
                         throw new DeviceError("SOFTPARAM");

@@ -116,4 +116,42 @@ namespace SC.Tests
             }
         }
     }
+
+    /// <summary>Answers each message box that opens while it lives, and keeps their texts.</summary>
+    sealed class DialogAnswers : IDisposable
+    {
+        public readonly System.Collections.Generic.List<string> Texts = new System.Collections.Generic.List<string>();
+        readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+
+        public DialogAnswers(Func<string, DialogResult> answer)
+        {
+            timer.Tick += (o, e) => {
+                foreach (var f in Application.OpenForms.Cast<Form>().ToArray()) {
+                    var text = message_of(f);
+                    if (text == null || "answered".Equals(f.Tag))
+                        continue;
+                    f.Tag = "answered";
+                    Texts.Add(text);
+                    f.DialogResult = answer(text);
+                }
+            };
+            timer.Start();
+        }
+
+        public DialogAnswers(DialogResult result = DialogResult.OK) : this(text => result) { }
+
+        static string message_of(Form f)
+        {
+            if (f.GetType().Name == "MessageBoxForm")
+                return (string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+            if (f is MessageBoxWithCopyButton)
+                return f.Controls.OfType<TextBox>().First().Text;
+            return null;
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
+        }
+    }
 }

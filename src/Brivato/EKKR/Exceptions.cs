@@ -80,8 +80,8 @@ namespace Brivato.EKKR
 
     public class EkkrNotSupportedException : EkkrException
     {
-        public EkkrNotSupportedException(string message = "Операция не поддерживается этим ЭККР")
-            : base(message)
+        public EkkrNotSupportedException(string message = "Операция не поддерживается этим ЭККР", Exception inner = null)
+            : base(message, inner)
         {
         }
     }

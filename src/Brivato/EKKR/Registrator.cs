@@ -48,12 +48,20 @@ namespace Brivato.EKKR
             get { return connection != null && connection.IsConnected; }
         }
 
+        /// <summary>
+        /// A reply without DONE throws EkkrOperationErrorException; SOFTCOMMAN, a command the
+        /// register does not know, throws EkkrNotSupportedException.
+        /// </summary>
         public ResponseMessageList Command(string request)
         {
             var c = connection;
             if (c == null || !c.IsConnected)
                 throw new EkkrConnectionException("Нет связи с ЭККР") { EkkrCommand = request };
-            return c.Command(request);
+            try {
+                return c.Command(request);
+            } catch (EkkrOperationErrorException e) when (e.Response != null && e.Response.ContainsMessage("SOFTCOMMAN")) {
+                throw new EkkrNotSupportedException("ЭККР не поддерживает команду " + request, e);
+            }
         }
 
         public ResponseMessageList Command(string format, params object[] parameters)
