@@ -110,11 +110,17 @@ namespace SC
                 Thread.Sleep(Math.Max(0, Math.Min(100, (int)(until - DateTime.UtcNow).TotalMilliseconds)));
         }
 
+        /// <summary>
+        /// The progress window. The worker only sets fields; a timer on the window's own thread
+        /// shows them and closes the window once the worker is done.
+        /// </summary>
         class ProgressForm : Form
         {
             readonly Throbber throbber = new Throbber { Dock = DockStyle.Fill };
             readonly Button abort = new Button { Text = "Прервать", Dock = DockStyle.Bottom, Visible = false };
-            volatile bool finished;
+            readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+            volatile bool finished, can_abort;
+            volatile string text;
             public volatile bool Aborting;
 
             public ProgressForm(string title)
@@ -127,33 +133,31 @@ namespace SC
                 ClientSize = new Size(throbber.Width, throbber.Height);
                 Controls.Add(throbber);
                 Controls.Add(abort);
-                throbber.Text = title;
+                throbber.Text = text = title;
                 abort.Click += (o, e) => { Aborting = true; abort.Enabled = false; };
                 FormClosing += (o, e) => e.Cancel = !finished;
+                timer.Tick += (o, e) => update();
+                timer.Start();
+                FormClosed += (o, e) => timer.Dispose();
             }
 
-            void post(Action a)
+            void update()
             {
-                if (IsHandleCreated)
-                    BeginInvoke(a);
+                if (throbber.Text != text)
+                    throbber.Text = text;
+                if (abort.Visible != can_abort) {
+                    ClientSize = new Size(ClientSize.Width, throbber.Height + (can_abort ? abort.Height : 0));
+                    abort.Visible = can_abort;
+                }
+                if (finished)
+                    Close();
             }
 
-            public void SetText(string text) { post(() => throbber.Text = text); }
+            public void SetText(string value) { text = value; }
 
-            public void SetCanAbort(bool value)
-            {
-                post(() => {
-                    if (abort.Visible != value)
-                        ClientSize = new Size(ClientSize.Width, throbber.Height + (value ? abort.Height : 0));
-                    abort.Visible = value;
-                });
-            }
+            public void SetCanAbort(bool value) { can_abort = value; }
 
-            public void Finish()
-            {
-                finished = true;
-                post(Close);
-            }
+            public void Finish() { finished = true; }
         }
     }
 }

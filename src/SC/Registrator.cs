@@ -41,6 +41,22 @@ namespace SC
 
         public bool ServiceMode { get { return Properties.Settings.Default.ServiceMode; } }
 
+        [ResetOnDisconnect] IList<Tax> taxes_config;
+
+        /// <summary>The tax schemes, read from the register on first use.</summary>
+        public IList<Tax> TaxesConfig { get { return taxes_config ?? (taxes_config = new LazyVATConfig(this)); } }
+
+        public void ReloadTaxesConfig()
+        {
+            taxes_config = new LazyVATConfig(this);
+        }
+
+        /// <summary>Overlay tax kinds exist from M303 on; null while the model is unknown.</summary>
+        public bool? Поддерживает_наложеные_налоги
+        {
+            get { return Model == Model.Unknown ? (bool?)null : Model.IsNew(); }
+        }
+
         /// <summary>
         /// Connects over RS-232: the given port, a Bluetooth port, or the first port that answers
         /// when none is given.

@@ -124,7 +124,7 @@ namespace SC
 				from i in taxBindingSource.DataSource.toType<IEnumerable<Tax>>()
 				where i.Programmed.HasValue == false
 				select i;
-			var array = (from i in changed.Concat(programmed) select i).ToArray();
+			var array = (from i in changed.Concat(programmed) select i).Distinct().ToArray();
 			if (array.Any())
 			{
 				apply_changes(array);

@@ -58,10 +58,12 @@ namespace EkkrEmulator
             Add("NULL", r => { OpenShift(); Receipts++; QueuedChecks++; return print("НУЛЕВОЙ ЧЕК"); });
             Add("KASS", r => { DrawerOpened++; return done(r); });
             register_receipts();
+            register_settings();
             register_options();
         }
 
         partial void register_receipts();
+        partial void register_settings();
 
         /// <summary>A receipt opens the shift when it is closed.</summary>
         public void OpenShift()

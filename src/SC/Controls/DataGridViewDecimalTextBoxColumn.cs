@@ -53,19 +53,37 @@ namespace SC.Controls
             return c;
         }
 
-        /// <summary>Either decimal separator is accepted; too many digits on either side is refused.</summary>
+        /// <summary>Either decimal separator is accepted.</summary>
         public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
         {
-            var text = ((formattedValue as string) ?? "").Trim().Replace(" ", "").Replace('\u00a0'.ToString(), "").Replace(',', '.');
-            if (text == "")
-                return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            var text = ((formattedValue as string) ?? "").Trim().Replace(" ", "").Replace(',', '.');
             decimal value;
-            if (!decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value))
-                throw new FormatException("'{0}' не является числом".FormatWith(formattedValue));
+            if (text != "" && decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value))
+                return value;
+            return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+        }
+
+        /// <summary>Typing is limited to B digits before the point and A after it.</summary>
+        public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+        {
+            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            var box = DataGridView.EditingControl as TextBox;
+            if (box != null) {
+                box.KeyPress -= limit_digits;
+                box.KeyPress += limit_digits;
+            }
+        }
+
+        static void limit_digits(object sender, KeyPressEventArgs e)
+        {
+            var box = (TextBox)sender;
+            var cell = ((IDataGridViewEditingControl)box).EditingControlDataGridView?.CurrentCell as DataGridViewDecimalTextBoxCell;
+            if (cell == null || char.IsControl(e.KeyChar))
+                return;
+            var text = box.Text.Remove(box.SelectionStart, box.SelectionLength).Insert(box.SelectionStart, e.KeyChar.ToString()).Replace(',', '.');
             var parts = text.TrimStart('-').Split('.');
-            if (parts[0].TrimStart('0').Length > B || (parts.Length > 1 && parts[1].Length > A))
-                throw new FormatException("Допускается не более {0} знаков до запятой и {1} после".FormatWith(B, A));
-            return value;
+            e.Handled = !(char.IsDigit(e.KeyChar) || e.KeyChar == '.' || e.KeyChar == ',')
+                || parts.Length > 2 || parts[0].Length > cell.B || (parts.Length == 2 && parts[1].Length > cell.A);
         }
     }
 }

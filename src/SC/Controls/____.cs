@@ -229,7 +229,7 @@ namespace SC.Controls
 			timer.Change(10, 1000);
 		}
 
-		[Operation("Запрос текущего времени ЭККР")]
+		[Operation("Установка времени ЭККР")]
 		internal override void OnOK()
 		{
 			if (radioButton1.Checked)

@@ -425,8 +425,8 @@ namespace SC.Controls
 					for (int i = 0; i < Math.Min(list.Length, lines.Length); i++)
 						list[i].Value = lines[i];
 					// Setting the same array again would not refresh the grid, so it is detached
-					// first.
-					dataGridView1.DataSource = typeof(holder<string>);
+					// first (with null: Mono's grid cannot bind to a Type).
+					dataGridView1.DataSource = null;
 					dataGridView1.DataSource = list;
 				}
 				else

@@ -1,0 +1,80 @@
+// The register's tax table and registration data as the stand-in keeps them (see Emulator.cs).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace EkkrEmulator
+{
+    public partial class Device
+    {
+        public class TaxScheme
+        {
+            public int Kind;
+            /// <summary>In 10^-8 of a percent, or of a money unit for the per-unit kinds.</summary>
+            public long Value;
+            public string Name = "";
+            public DateTime Programmed;
+        }
+
+        const string letters = "АБВГДЕЖЗ";
+        /// <summary>The tax schemes by letter.</summary>
+        public readonly Dictionary<char, TaxScheme> Taxes = new Dictionary<char, TaxScheme>();
+        public string OwnerCode = "";
+        public readonly List<string> Address = new List<string>();
+
+        partial void register_settings()
+        {
+            Taxes['А'] = new TaxScheme { Kind = 0, Value = 2000000000, Name = "ПДВ", Programmed = Now.Date.AddDays(-30) };
+            Add("CNAL", r => {
+                var t = tax(r, false);
+                return new[] { "CNAL" + r[4] + t.Kind + t.Value.ToString("D10") + t.Programmed.ToString("yyyyMMdd", CultureInfo.InvariantCulture) };
+            });
+            Add("CNAM", r => new[] { "CNAM" + r[4] + tax(r, false).Name.PadRight(19) });
+            Add("NALG", r => {
+                tax(r, true);
+                int kind;
+                if (r.Length < 6 || !int.TryParse(r.Substring(5, 1), out kind) || kind > 4 || r.Length != (kind < 3 ? 10 : 16))
+                    throw new DeviceError("SOFTPARAM");
+                var value = long.Parse(r.Substring(6)) * (kind < 3 ? 1000000 : 1);
+                TaxScheme t;
+                if (Taxes.TryGetValue(r[4], out t) && t.Kind == kind && t.Value == value)
+                    throw new DeviceError("SOFTREPL");
+                Taxes[r[4]] = new TaxScheme { Kind = kind, Value = value, Name = t?.Name ?? "", Programmed = Now };
+                return done(r);
+            });
+            Add("NNAM", r => {
+                var t = tax(r, false);
+                if (r.Length != 24)
+                    throw new DeviceError("SOFTPARAM");
+                t.Name = r.Substring(5).TrimEnd();
+                return done(r);
+            });
+            Add("INSP", r => {
+                var old_layout = Model == "M301";
+                var rest = r.Length - 36;
+                if (old_layout ? rest != 36 : rest != 36 && (rest <= 0 || rest % 43 != 0))
+                    throw new DeviceError("SOFTPARAM");
+                FiscalNumber = r.Substring(4, 10).Trim();
+                OwnerCode = r.Substring(14, 10).Trim();
+                Inn = r.Substring(24, 12).Trim();
+                Address.Clear();
+                var width = old_layout ? 18 : rest == 36 ? 36 : 43;
+                for (int i = 36; i < r.Length; i += width)
+                    Address.Add(r.Substring(i, width).Trim());
+                return print(new[] { "РЕЄСТРАЦІЯ", FiscalNumber, Inn }.Concat(Address).ToArray());
+            });
+        }
+
+        /// <summary>The scheme of the letter after the code; a letter without one is SOFTNOTAV.</summary>
+        TaxScheme tax(string r, bool may_be_new)
+        {
+            if (r.Length < 5 || letters.IndexOf(r[4]) < 0)
+                throw new DeviceError("SOFTPARAM");
+            TaxScheme t;
+            if (!Taxes.TryGetValue(r[4], out t) && !may_be_new)
+                throw new DeviceError("SOFTNOTAV");
+            return t;
+        }
+    }
+}
