@@ -210,6 +210,7 @@ namespace SC
                     new StateItem("Наличные в кассе", (long.Parse(conf.Substring(67, 10)) / 100m).ToString("0.00", ru)),
                 }),
                 new StateItem("Режим артикульной таблицы", Режим_артикульной_таблицы.ToString().Replace('_', ' ')),
+                new StateItem("Логотип", conf.Substring(78, 3) == "000" ? "нет" : int.Parse(conf.Substring(78, 3)) + " строк"),
                 new StateItem("Поддерживаемые функции", new[] {
                     new StateItem("АЗС", yes_no(БензиноваяКасса)),
                     new StateItem("Модем", yes_no(SupportsMDMD)),

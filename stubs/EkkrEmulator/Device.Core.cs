@@ -81,8 +81,8 @@ namespace EkkrEmulator
         /// <summary>
         /// The CONF reply after its code: factory number (10), fiscal number (10), ИНН (12),
         /// model (10), last Z-report yyyyMMddHHmmss (14, zeros for none), Z-report number (4),
-        /// receipts in the shift (6), ARMO mode (1), cash in kopecks (10), then '1' while the
-        /// shift is closed, '0' while open (character 77).
+        /// receipts in the shift (6), ARMO mode (1), cash in kopecks (10), '1' while the shift is
+        /// closed, '0' while open (character 77), the logo's rows (3, 000 for none).
         /// </summary>
         string conf()
         {
@@ -95,7 +95,8 @@ namespace EkkrEmulator
                 + Receipts.ToString("D6")
                 + ArmoMode.ToString("D1")
                 + Cash.ToString("D10")
-                + (ShiftOpen ? "0" : "1");
+                + (ShiftOpen ? "0" : "1")
+                + (Logo == null ? 0 : Logo.Count).ToString("D3");
         }
 
         /// <summary>The optional command families chosen on the command line.</summary>

@@ -22,6 +22,9 @@ namespace EkkrEmulator
         public readonly Dictionary<char, TaxScheme> Taxes = new Dictionary<char, TaxScheme>();
         public string OwnerCode = "";
         public readonly List<string> Address = new List<string>();
+        /// <summary>The logo's rows as 108 hex digits each; null while there is no logo.</summary>
+        public List<string> Logo;
+        readonly SortedDictionary<int, string> logo_rows = new SortedDictionary<int, string>();
 
         partial void register_settings()
         {
@@ -48,6 +51,28 @@ namespace EkkrEmulator
                 if (r.Length != 24)
                     throw new DeviceError("SOFTPARAM");
                 t.Name = r.Substring(5).TrimEnd();
+                return done(r);
+            });
+            Add("LUPC", r => {
+                int row;
+                if (r.Length != 4 + 3 + 108 || !int.TryParse(r.Substring(4, 3), out row) || row < 1 || row > 192
+                    || r.Substring(7).Any(c => !Uri.IsHexDigit(c)))
+                    throw new DeviceError("SOFTPARAM");
+                logo_rows[row] = r.Substring(7);
+                return done(r);
+            });
+            Add("AUPC", r => {
+                int rows;
+                if (r.Length != 7 || !int.TryParse(r.Substring(4), out rows))
+                    throw new DeviceError("SOFTPARAM");
+                if (rows == 0)
+                    Logo = null;
+                else if (logo_rows.Count != rows || logo_rows.Keys.Last() != rows) {
+                    logo_rows.Clear();
+                    throw new DeviceError("SOFTPARAM");
+                } else
+                    Logo = logo_rows.Values.ToList();
+                logo_rows.Clear();
                 return done(r);
             });
             Add("INSP", r => {
