@@ -26,8 +26,69 @@ namespace EkkrEmulator
         public List<string> Logo;
         readonly SortedDictionary<int, string> logo_rows = new SortedDictionary<int, string>();
 
+        public readonly string[] Header = { "", "", "", "" }, Footer = { "", "", "", "" };
+        public readonly string[] PaymentNames = { "ГОТІВКА", "КАРТКА", "КРЕДИТ", "СЕРТИФІКАТ" };
+        public DateTime ServiceLimit = DateTime.Today.AddYears(1);
+        public string MoneyUnit = "грн";
+
+        /// <summary>"CODE{n}" reads line n of lines, "CODE{n}" + width characters sets it.</summary>
+        Func<string, IEnumerable<string>> text_lines(string[] lines, int first, int width)
+        {
+            return r => {
+                int n;
+                if (r.Length < 5 || !int.TryParse(r.Substring(4, 1), out n) || n < first || n >= first + lines.Length
+                    || (r.Length != 5 && r.Length != 5 + width))
+                    throw new DeviceError("SOFTPARAM");
+                if (r.Length == 5)
+                    return new[] { r + lines[n - first].PadRight(width) };
+                lines[n - first] = r.Substring(5).TrimEnd();
+                return done(r);
+            };
+        }
+
+        /// <summary>"old" must be the password now in force (blank while there is none).</summary>
+        static string change_password(string current, string r, int ofs, string refusal)
+        {
+            if (r.Length != ofs + 20)
+                throw new DeviceError("SOFTPARAM");
+            if (r.Substring(ofs, 10).TrimEnd() != (current ?? ""))
+                throw new DeviceError(refusal);
+            var new_password = r.Substring(ofs + 10).TrimEnd();
+            return new_password == "" ? null : new_password;
+        }
+
         partial void register_settings()
         {
+            Add("HEAD", text_lines(Header, 1, 43));
+            Add("BOTM", text_lines(Footer, 1, 43));
+            Add("CHFO", text_lines(PaymentNames, 0, 16));
+            Add("DLIM", r => {
+                if (r.Length == 4)
+                    return new[] { "DLIM" + ServiceLimit.ToString("yyyyMMdd", CultureInfo.InvariantCulture) };
+                DateTime limit;
+                if (!DateTime.TryParseExact(r.Substring(4), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out limit) || limit < Now.Date)
+                    throw new DeviceError("SOFTPARAM");
+                ServiceLimit = limit;
+                return done(r);
+            });
+            Add("CVAL", r => {
+                if (r.Length == 4)
+                    return new[] { "CVAL" + MoneyUnit.PadRight(5) };
+                if (r.Length != 9 || r.Substring(4).Trim() == "")
+                    throw new DeviceError("SOFTPARAM");
+                MoneyUnit = r.Substring(4).TrimEnd();
+                return done(r);
+            });
+            Add("SPAS", r => {
+                if (r.Length < 5 || (r[4] != '0' && r[4] != '1'))
+                    throw new DeviceError("SOFTPARAM");
+                if (r[4] == '0')
+                    CashierPassword = change_password(CashierPassword, r, 5, "SOFTUPAS");
+                else
+                    ServicePassword = change_password(ServicePassword, r, 5, "SOFTUPAS");
+                return done(r);
+            });
+            Add("CTPW", r => { TechPassword = change_password(TechPassword, r, 4, "SOFTTHPAS"); return done(r); });
             Taxes['А'] = new TaxScheme { Kind = 0, Value = 2000000000, Name = "ПДВ", Programmed = Now.Date.AddDays(-30) };
             Add("CNAL", r => {
                 var t = tax(r, false);

@@ -76,6 +76,15 @@ namespace SC.Tests
             }
         }
 
+        /// <summary>Opens a screen by its FormName as the menu does, Preinit included.</summary>
+        public static T Open<T>(string name) where T : Control
+        {
+            var host = (UserControlHostForm)FormNameAttribute.CreateFormByName(name);
+            ((IPreinit)host).Preinit();
+            host.Show();
+            return (T)host.UserControl;
+        }
+
         public static T Field<T>(this object o, string name)
         {
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);

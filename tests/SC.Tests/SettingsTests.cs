@@ -11,21 +11,13 @@ namespace SC.Tests
     /// <summary>The settings screens, opened by their FormName and confirmed with OK.</summary>
     public class SettingsTests
     {
-        static T open<T>(string name) where T : Control
-        {
-            var host = (UserControlHostForm)FormNameAttribute.CreateFormByName(name);
-            ((IPreinit)host).Preinit();
-            host.Show();
-            return (T)host.UserControl;
-        }
-
         [Fact]
         public void Taxes_load_a_new_scheme_is_sent_once_and_shows_as_programmed()
         {
             Gui.WithMainForm(new Device(), (main, emulator) => {
                 var requests = new List<string>();
                 emulator.Log = (request, reply) => requests.Add(request);
-                var taxes = open<TaxesForm>("taxes");
+                var taxes = Gui.Open<TaxesForm>("taxes");
                 var source = taxes.Field<BindingSource>("taxBindingSource");
                 Gui.WaitFor(() => source.Count == 1);
                 Assert.Equal("ПДВ", ((Tax)source[0]).Name);
@@ -45,7 +37,7 @@ namespace SC.Tests
         public void Taxes_refuse_a_rate_finer_than_hundredths_and_pass_over_SOFTREPL()
         {
             Gui.WithMainForm(new Device(), (main, emulator) => {
-                var taxes = open<TaxesForm>("taxes");
+                var taxes = Gui.Open<TaxesForm>("taxes");
                 var source = taxes.Field<BindingSource>("taxBindingSource");
                 Gui.WaitFor(() => source.Count == 1);
                 ((Tax)source[0]).Name = "ПДВ 20";
@@ -62,7 +54,7 @@ namespace SC.Tests
         public void Clock_shows_the_device_time_and_sets_a_typed_or_the_PC_time()
         {
             Gui.WithMainForm(new Device(), (main, emulator) => {
-                var clock = open<Часы>("clock");
+                var clock = Gui.Open<Часы>("clock");
                 Gui.WaitFor(() => clock.Field<TextBox>("labelDT").Text != "");
 
                 clock.Field<TextBox>("textBox2").Text = "9:05";
@@ -82,7 +74,7 @@ namespace SC.Tests
         public void Registration_is_sent_in_the_new_layout_and_prefilled_next_time()
         {
             Gui.WithMainForm(new Device(), (main, emulator) => {
-                var form = open<Регистрация>("Регистрация");
+                var form = Gui.Open<Регистрация>("Регистрация");
                 form.Field<TextBox>("textBox1").Text = "1234567890";
                 form.Field<TextBox>("textBox2").Text = "77";
                 form.Field<TextBox>("textBox3").Text = "123456789012";
@@ -96,7 +88,7 @@ namespace SC.Tests
                 main.FR.Reload();
                 Assert.Contains("Фискальный номер: 1234567890", Gui.TreeText(main));
 
-                var again = open<Регистрация>("Регистрация");
+                var again = Gui.Open<Регистрация>("Регистрация");
                 Assert.Equal("123456789012", again.Field<TextBox>("textBox3").Text);
             });
         }
@@ -105,7 +97,7 @@ namespace SC.Tests
         public void Registration_of_an_older_model_takes_two_lines_of_18()
         {
             Gui.WithMainForm(new Device("M301"), (main, emulator) => {
-                var form = open<Регистрация>("Регистрация");
+                var form = Gui.Open<Регистрация>("Регистрация");
                 form.Field<TextBox>("textBox1").Text = "1";
                 form.Field<TextBox>("textBox4").Text = "ТОВ Тест";
                 form.Field<TextBox>("textBox5").Text = "Київ";
