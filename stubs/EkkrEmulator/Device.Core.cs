@@ -59,8 +59,11 @@ namespace EkkrEmulator
             Add("KASS", r => { DrawerOpened++; return done(r); });
             register_receipts();
             register_settings();
+            register_operations();
             register_options();
         }
+
+        partial void register_operations();
 
         partial void register_receipts();
         partial void register_settings();
@@ -105,7 +108,17 @@ namespace EkkrEmulator
             if (Options.Contains("fuel"))
                 Add("CONf", r => new[] { "CONf" + FactoryNumber.GetHashCode().ToString("X8") });
             if (Options.Contains("guid"))
-                Add("GUID", r => new[] { "GUID" + new Guid(FactoryNumber.PadRight(16).Substring(0, 16).Select(c => (byte)c).ToArray()).ToString("N").ToUpperInvariant() });
+                Add("GUID", r => {
+                    if (r.Length == 4)
+                        return new[] { "GUID" + new Guid(FactoryNumber.PadRight(16).Substring(0, 16).Select(c => (byte)c).ToArray()).ToString("N").ToUpperInvariant()
+                            + (TcpAccess ? "1" : "0") + TcpAccessPort.ToString("D5") };
+                    int port;
+                    if (r.Length != 10 || (r[4] != '0' && r[4] != '1') || !int.TryParse(r.Substring(5), out port) || port < 1 || port > 65535)
+                        throw new DeviceError("SOFTPARAM");
+                    TcpAccess = r[4] == '1';
+                    TcpAccessPort = port;
+                    return done(r);
+                });
             if (Options.Contains("qr"))
                 Add("GCPR", r => {
                     if (r.Length <= 4) throw new DeviceError("SOFTPARAM");
