@@ -15,10 +15,20 @@ namespace EkkrEmulator
         /// <summary>The register locks itself this long after the last successful transfer.</summary>
         public TimeSpan LockAfter = TimeSpan.FromHours(72);
         public int UsedSectors = 1024, FreeSectors = 3072, LastDocument = 1;
-        /// <summary>The modem's network settings: address, mask, gateway, two DNS servers.</summary>
-        public uint[] Network = { 0x3202000A, 0x00FFFFFF, 0x0102000A, 0x0102000A, 0x0202000A };
-        public string AcquirerHost = "127.0.0.1", StatisticsHost = "127.0.0.1";
-        public ushort AcquirerPort = 5000, StatisticsPort = 5001;
+        /// <summary>
+        /// The modem's settings block (offsets 0x40-0x7F): flags (2), address, gateway, mask, DNS1,
+        /// DNS2 (4 each), acquirer address (4), acquirer name (30), acquirer port (2), statistics
+        /// server address (4) and port (2); ports low byte first.
+        /// </summary>
+        public byte[] ModemBlock = bytes(w => {
+            w.Write((ushort)0);
+            foreach (var a in new[] { "10.0.2.50", "10.0.2.1", "255.255.255.0", "10.0.2.1", "10.0.2.2", "127.0.0.1" })
+                w.Write(System.Net.IPAddress.Parse(a).GetAddressBytes());
+            w.Write(new byte[30]);
+            w.Write((ushort)5000);
+            w.Write(System.Net.IPAddress.Parse("127.0.0.1").GetAddressBytes());
+            w.Write((ushort)5001);
+        });
         public byte[] Mac = { 0x02, 0x00, 0x00, 0x12, 0x34, 0x5A };
 
         int seconds_to_lock { get { return (int)(LastLink + LockAfter - Now).TotalSeconds; } }
@@ -60,13 +70,21 @@ namespace EkkrEmulator
                         w.Write(0u);
                         if (Options.Contains("klef"))
                             w.Write(Mac);
-                        foreach (var a in Network)
-                            w.Write(a);
-                        w.Write(System.Net.IPAddress.Parse(AcquirerHost).GetAddressBytes());
-                        w.Write(AcquirerPort);
-                        w.Write(System.Net.IPAddress.Parse(StatisticsHost).GetAddressBytes());
-                        w.Write(StatisticsPort);
+                        // address, mask, gateway, DNS1, DNS2, then the two servers with their ports
+                        foreach (var ofs in new[] { 2, 10, 6, 14, 18, 22 })
+                            w.Write(ModemBlock, ofs, 4);
+                        w.Write(ModemBlock, 56, 2);
+                        w.Write(ModemBlock, 58, 6);
                     })) };
+                case 0x29:
+                    if (length != 2 || data[0] != 0x40 || data[1] != 0x40)
+                        throw new DeviceError("SOFTPARAM");
+                    return new[] { tlv(0x49, ModemBlock) };
+                case 0x2A:
+                    if (length != 65 || data[0] != 0x40)
+                        throw new DeviceError("SOFTPARAM");
+                    ModemBlock = data.Skip(1).ToArray();
+                    return new[] { tlv(0x42, new byte[] { 1 }) };
                 case 0x23:
                     if (length != 1)
                         throw new DeviceError("SOFTPARAM");
