@@ -125,7 +125,7 @@ namespace EkkrEmulator
                     return print("QR: " + r.Substring(4));
                 });
             if (Options.Contains("ptks"))
-                Add("PRGT", r => new[] { "PRGT000000000" });
+                register_ptks();
             if (Options.Contains("currency"))
                 Add("VCPG", r => { throw new DeviceError("SOFTNOTAV"); });
             if (Options.Contains("modem") || Options.Contains("klef")) {
