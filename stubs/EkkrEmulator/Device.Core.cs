@@ -44,8 +44,10 @@ namespace EkkrEmulator
                 ZNumber++;
                 LastZ = Now;
                 QueuedZ++;
+                journal_z(Receipts);
                 var lines = print("Z-ОТЧЁТ N" + ZNumber, "ЧЕКОВ " + Receipts);
                 Receipts = 0;
+                DayTotal = 0;
                 return lines;
             });
             Add("ARTZ", r => print("РЕАЛИЗАЦИЯ АРТИКУЛОВ"));
@@ -55,7 +57,7 @@ namespace EkkrEmulator
                     throw new DeviceError("SOFTPARAM");
                 return print(r == "HDZV0" ? "ПРОТОКОЛ РЕГИСТРАТОРА" : "КАНАЛЫ СВЯЗИ");
             });
-            Add("NULL", r => { OpenShift(); Receipts++; QueuedChecks++; return print("НУЛЕВОЙ ЧЕК"); });
+            Add("NULL", r => { OpenShift(); Receipts++; QueuedChecks++; journal_receipt(new string[0], 0); return print("НУЛЕВОЙ ЧЕК"); });
             Add("KASS", r => { DrawerOpened++; return done(r); });
             register_receipts();
             register_settings();
@@ -126,6 +128,8 @@ namespace EkkrEmulator
                 });
             if (Options.Contains("ptks"))
                 register_ptks();
+            if (Options.Contains("klef"))
+                register_journal();
             if (Options.Contains("currency"))
                 Add("VCPG", r => { throw new DeviceError("SOFTNOTAV"); });
             if (Options.Contains("modem") || Options.Contains("klef")) {

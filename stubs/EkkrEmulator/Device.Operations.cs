@@ -38,6 +38,7 @@ namespace EkkrEmulator
                     throw new DeviceError("SOFTNEED");
                 Cash += r[4] == '0' ? amount : -amount;
                 QueuedService++;
+                journal_cash(r[4] == '1', amount);
                 return print((r[4] == '0' ? "СЛУЖБОВЕ ВНЕСЕННЯ " : "СЛУЖБОВА ВИДАЧА ") + (amount / 100m).ToString("0.00", CultureInfo.InvariantCulture));
             });
             Add("DISP", r => {

@@ -33,6 +33,7 @@ namespace EkkrEmulator
                 DayTotal += payments.Sum();
                 Cash += payments[0];
                 ReceiptOpen = false;
+                journal_receipt(ReceiptItems, payments.Sum());
                 var lines = new List<string> { "ЧЕК N" + Receipts };
                 lines.AddRange(ReceiptItems);
                 lines.Add("СУМА " + (payments.Sum() / 100m).ToString("0.00"));

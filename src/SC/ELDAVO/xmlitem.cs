@@ -81,7 +81,7 @@ namespace SC.ELDAVO
 
                 // The switch reads T again instead of DocType, so cash insert or withdraw records
                 // still fall through to the item parsing of their T type.
-                var t = cheque_element.AttributeAsInt("T", allow_absence_of_an_attribute: false);
+                var t = cheque_element.AttributeAsInt("T", zero_as_empty: false);
                 switch((ТипДокумента?)t)
                 {
                     case ТипДокумента.Чек_реализации:
