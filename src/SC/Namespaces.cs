@@ -6,3 +6,4 @@ namespace SC.IPOS { }
 namespace Helpers.Msg { }
 namespace Helpers.Controls { }
 namespace Helpers.Cards { }
+namespace SC.CurrencyExchange.Properties { }

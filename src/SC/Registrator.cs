@@ -211,6 +211,7 @@ namespace SC
                 }),
                 new StateItem("Режим артикульной таблицы", Режим_артикульной_таблицы.ToString().Replace('_', ' ')),
                 new StateItem("Логотип", conf.Substring(78, 3) == "000" ? "нет" : int.Parse(conf.Substring(78, 3)) + " строк"),
+                new StateItem("Документов обмена валют", int.Parse(conf.Substring(81, 4)).ToString()),
                 new StateItem("Поддерживаемые функции", new[] {
                     new StateItem("АЗС", yes_no(БензиноваяКасса)),
                     new StateItem("Модем", yes_no(SupportsMDMD)),

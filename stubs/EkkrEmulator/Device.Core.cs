@@ -87,7 +87,8 @@ namespace EkkrEmulator
         /// The CONF reply after its code: factory number (10), fiscal number (10), ИНН (12),
         /// model (10), last Z-report yyyyMMddHHmmss (14, zeros for none), Z-report number (4),
         /// receipts in the shift (6), ARMO mode (1), cash in kopecks (10), '1' while the shift is
-        /// closed, '0' while open (character 77), the logo's rows (3, 000 for none).
+        /// closed, '0' while open (character 77), the logo's rows (3, 000 for none), the currency
+        /// documents (4).
         /// </summary>
         string conf()
         {
@@ -101,7 +102,8 @@ namespace EkkrEmulator
                 + ArmoMode.ToString("D1")
                 + Cash.ToString("D10")
                 + (ShiftOpen ? "0" : "1")
-                + (Logo == null ? 0 : Logo.Count).ToString("D3");
+                + (Logo == null ? 0 : Logo.Count).ToString("D3")
+                + (ExchangeReceipts + CurrencyServiceDocuments + TotalsDocuments).ToString("D4");
         }
 
         /// <summary>The optional command families chosen on the command line.</summary>
@@ -131,7 +133,7 @@ namespace EkkrEmulator
             if (Options.Contains("klef"))
                 register_journal();
             if (Options.Contains("currency"))
-                Add("VCPG", r => { throw new DeviceError("SOFTNOTAV"); });
+                register_currency();
             if (Options.Contains("modem") || Options.Contains("klef")) {
                 Add("MDMD", mdmd);
                 Add("PRSN", r => { Personalized = true; return done(r); });

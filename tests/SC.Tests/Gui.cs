@@ -85,6 +85,14 @@ namespace SC.Tests
             return (T)host.UserControl;
         }
 
+        /// <summary>Opens a screen as MainForm's show&lt;T&gt; does, but not modal.</summary>
+        public static T OpenOfType<T>() where T : Control, new()
+        {
+            var host = (UserControlHostForm<T>)FormNameAttribute.CreateFormOfType<T>();
+            host.Show();
+            return host.UserControl;
+        }
+
         public static T Field<T>(this object o, string name)
         {
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);

@@ -10,13 +10,6 @@ namespace SC.Tests
 {
     public class PtksTests
     {
-        static T open<T>() where T : ПТКСControl, new()
-        {
-            var host = (UserControlHostForm<T>)FormNameAttribute.CreateFormOfType<T>();
-            host.Show();
-            return host.UserControl;
-        }
-
         [Fact]
         public void LV_writes_the_length_in_two_digits_and_reads_fields_in_turn()
         {
@@ -35,7 +28,7 @@ namespace SC.Tests
             var device = new Device("ptks");
             device.Payees[7] = new[] { "ВОДОКАНАЛ", "12345678", "300001", "БАНК", "UA00", "" };
             Gui.WithMainForm(device, (main, emulator) => {
-                var screen = open<PTKCDatabaseControl>();
+                var screen = Gui.OpenOfType<PTKCDatabaseControl>();
                 Gui.WaitFor(() => screen.получатели.Count == 1);
                 var added = screen.получатели.AddNew();
                 added.Внутренний_код = 9;
@@ -43,7 +36,7 @@ namespace SC.Tests
                 screen.OnOK();
                 Assert.Equal("ГАЗ", emulator.Device.Payees[9][0]);
 
-                var again = open<PTKCDatabaseControl>();
+                var again = Gui.OpenOfType<PTKCDatabaseControl>();
                 Gui.WaitFor(() => again.получатели.Count == 2);
                 Assert.Equal("ГАЗ", again.получатели[1].Наименование_получателя);
                 again.removed.Add(again.получатели[0]);
@@ -58,7 +51,7 @@ namespace SC.Tests
             var device = new Device("ptks");
             device.Payees[7] = new[] { "ВОДОКАНАЛ", "12345678", "300001", "БАНК", "UA00", "" };
             Gui.WithMainForm(device, (main, emulator) => {
-                var screen = open<PaymentControl>();
+                var screen = Gui.OpenOfType<PaymentControl>();
                 Gui.WaitFor(() => screen.payee.Items.Count == 1);
                 screen.payer.Text = "Петренко П.П.";
                 Assert.Equal("Не указана сумма платежа", Assert.Throws<InvalidOperationException>(() => screen.OnOK()).Message);

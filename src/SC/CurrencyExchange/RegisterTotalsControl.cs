@@ -1,0 +1,48 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace SC.CurrencyExchange
+{
+    /// <summary>
+    /// "Документ подведения итогов по валюте": rows of RegisterTotalsOperation sent between RESB
+    /// and RESE, each with its ToCommand(); a row whose sums don't match its rate is refused.
+    /// </summary>
+    public class RegisterTotalsControl : EntitledUserControl
+    {
+        internal readonly BindingList<RegisterTotalsOperation> operations = new BindingList<RegisterTotalsOperation> { AllowNew = true };
+        internal readonly DataGridView grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false };
+
+        public RegisterTotalsControl()
+        {
+            Title = "Документ подведения итогов по валюте";
+            Size = new Size(760, 300);
+            var add = new Button { Text = "Добавить", AutoSize = true };
+            var remove = new Button { Text = "Удалить", AutoSize = true };
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
+            buttons.Controls.AddRange(new Control[] { add, remove });
+            Controls.Add(grid);
+            Controls.Add(buttons);
+            grid.DataSource = operations;
+            add.Click += (o, e) => operations.Add(new RegisterTotalsOperation(OperationType.Купівля));
+            remove.Click += (o, e) => {
+                if (grid.CurrentRow != null)
+                    operations.RemoveAt(grid.CurrentRow.Index);
+            };
+        }
+
+        [Operation("Документ подведения итогов по валюте")]
+        internal override void OnOK()
+        {
+            grid.EndEdit();
+            if (operations.Count == 0)
+                throw new InvalidOperationException("Документ не содержит операций");
+            var bad = operations.FirstOrDefault(o => o.CurrencyCode == null || o.IsValid != true);
+            if (bad != null)
+                throw new InvalidOperationException("Операция {0}: не указана валюта или сумма в гривнах не равна сумме в валюте по курсу".FormatWith(bad));
+            FR.ExecuteScriptNice(Title, new[] { "RESB" }.Concat(operations.Select(o => o.ToCommand())).Concat(new[] { "RESE" }).ToArray());
+        }
+    }
+}
