@@ -14,6 +14,12 @@ namespace System
 			return string.Format(format, args);
 		}
 
+		/// <summary>FormatWith under the name the card terminal's code uses.</summary>
+		public static string by(this string format, params object[] args)
+		{
+			return string.Format(format, args);
+		}
+
 		public static T toType<T>(this object o)
 		{
 			return (T)o;

@@ -39,10 +39,13 @@ namespace SC
 
         int rows;
 
+        /// <summary>Where AddRow puts its first row.</summary>
+        protected int RowsTop = 10;
+
         /// <summary>Adds a labelled control below the ones before it, for the small settings screens.</summary>
         protected T AddRow<T>(string label, T control) where T : Control
         {
-            var y = 10 + 28 * rows++;
+            var y = RowsTop + 28 * rows++;
             Controls.Add(new Label { Text = label, AutoSize = true, Location = new Point(8, y + 3) });
             control.Location = new Point(190, y);
             Controls.Add(control);

@@ -18,25 +18,39 @@ namespace EkkrEmulator
         partial void register_receipts()
         {
             Add("CANC", r => { ReceiptOpen = false; ReceiptItems.Clear(); return done(r); });
-            Add("BCHN", r => { ReceiptOpen = true; ReceiptItems.Clear(); return done(r); });
-            Add("PREP", r => { open_receipt(); return done(r); });
-            Add("BFIS", r => item(r, ArmoMode != 2, 12));
-            Add("BFCD", r => item(r, ArmoMode == 2, 24));
+            Add("BCHN", r => { ReceiptOpen = true; ReceiptItems.Clear(); sales = returns = lines_in_receipt = 0; return done(r); });
+            // PREP also opens a receipt when no BCHN came before it.
+            Add("PREP", r => {
+                if (!ReceiptOpen) { ReceiptOpen = true; ReceiptItems.Clear(); sales = returns = lines_in_receipt = 0; }
+                return done(r);
+            });
+            // Mode 0 sells with FISC and returns with BFIS, mode 2 with FICD and BFCD.
+            Add("FISC", r => item(r, ArmoMode != 2, 12, false));
+            Add("BFIS", r => item(r, ArmoMode != 2, 12, true));
+            Add("FICD", r => item(r, ArmoMode == 2, 24, false));
+            Add("BFCD", r => item(r, ArmoMode == 2, 24, true));
+            Add("TEXT", r => { open_receipt(); ReceiptItems.Add(r.Substring(7).Trim()); return done(r); });
+            Add("PCOD", r => { open_receipt(); ReceiptItems.Add("ШТРИХКОД " + r.Substring(6)); return done(r); });
+            Add("NLPR", r => { open_receipt(); return done(r); });
+            Add("PSDT", r => { open_receipt(); CardPayments.Add(r.Substring(4)); ReceiptItems.Add("ОПЛАТА КАРТКОЮ"); return done(r); });
             Add("COMP", r => {
                 open_receipt();
-                if (ReceiptItems.Count == 0 || r.Length != 4 + 6 * 10)
+                if (r.Length != 4 + 6 * 10)
                     throw new DeviceError("SOFTPARAM");
-                var payments = Enumerable.Range(0, 6).Select(i => long.Parse(r.Substring(4 + 10 * i, 10))).ToArray();
+                var fields = Enumerable.Range(0, 6).Select(i => long.Parse(r.Substring(4 + 10 * i, 10))).ToArray();
+                var paid = fields.Skip(2).Sum();
+                if (lines_in_receipt == 0 || fields[0] != sales || fields[1] != returns || paid < sales - returns)
+                    throw new DeviceError("SOFTPARAM");
                 OpenShift();
                 Receipts++;
                 QueuedChecks++;
-                DayTotal += payments.Sum();
-                Cash += payments[0];
+                DayTotal += sales - returns;
+                Cash += fields[5] - (sales < returns ? returns - sales : 0);
                 ReceiptOpen = false;
-                journal_receipt(ReceiptItems, payments.Sum());
+                journal_receipt(ReceiptItems, sales - returns);
                 var lines = new List<string> { "ЧЕК N" + Receipts };
                 lines.AddRange(ReceiptItems);
-                lines.Add("СУМА " + (payments.Sum() / 100m).ToString("0.00"));
+                lines.Add("СУМА " + ((sales - returns) / 100m).ToString("0.00"));
                 ReceiptItems.Clear();
                 return print(lines.ToArray());
             });
@@ -59,15 +73,30 @@ namespace EkkrEmulator
                 throw new DeviceError("SOFTPARAM");
         }
 
-        /// <summary>An item line; the command must fit the article table mode.</summary>
-        IEnumerable<string> item(string r, bool mode_fits, int name_length)
+        long sales, returns;
+        int lines_in_receipt;
+        /// <summary>The PSDT lines of card payments, after the code.</summary>
+        public readonly List<string> CardPayments = new List<string>();
+
+        /// <summary>
+        /// An item line, which must fit the article table mode: the name, its amount in kopecks
+        /// (D9), then, at the end of the fixed fields, the discount or surcharge (sign, 13
+        /// characters of text, kopecks D9).
+        /// </summary>
+        IEnumerable<string> item(string r, bool mode_fits, int name_length, bool is_return)
         {
             open_receipt();
             if (!mode_fits)
                 throw new DeviceError("SOFTARTMODE");
-            if (r.Length < 4 + name_length)
+            var discount_at = name_length == 12 ? 93 : 65;
+            long amount, discount;
+            if (r.Length < discount_at + 23 || !long.TryParse(r.Substring(4 + name_length, 9), out amount)
+                || (r[discount_at] != '-' && r[discount_at] != '+') || !long.TryParse(r.Substring(discount_at + 14, 9), out discount))
                 throw new DeviceError("SOFTPARAM");
-            ReceiptItems.Add(r.Substring(4, name_length).Trim());
+            var net = amount + (r[discount_at] == '-' ? -discount : discount);
+            if (is_return) returns += net; else sales += net;
+            lines_in_receipt++;
+            ReceiptItems.Add((is_return ? "ПОВЕРНЕННЯ " : "") + r.Substring(4, name_length).Trim() + " " + (net / 100m).ToString("0.00"));
             return done(r);
         }
     }

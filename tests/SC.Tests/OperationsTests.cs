@@ -24,7 +24,7 @@ namespace SC.Tests
             Gui.WithMainForm(new Device(), (main, emulator) => {
                 click(main, "фискальныйЧекToolStripMenuItem_Click");
                 Assert.Equal(1, emulator.Device.Receipts);
-                Assert.Contains("тест", emulator.Device.Paper);
+                Assert.Contains(emulator.Device.Paper, l => l.Contains("тест"));
                 Gui.WaitFor(() => Gui.TreeText(main).Contains("Чеков в смене: 1"));
 
                 emulator.Device.ArmoMode = 2;

@@ -114,4 +114,62 @@ namespace Dalmera.Терминал
 		/// <summary> Код ошибки в поле 39 (Response Code) ответа AS-2805.20 </summary>
 		public ISO8583_ResponseCode ResponseCode { get; internal set; }
 	}
+
+	/// <summary>
+	/// The connection to the Dalmera card terminal over tcp/ip ("host:port"). A sale is the line
+	/// "SALE {kopecks}"; the terminal answers "00 {invoice} {auth code} {RRN} {terminal id}
+	/// {masked PAN} {0|1 signature}" when approved, or just the response code when declined.
+	/// </summary>
+	public sealed class BsConnection : IDisposable
+	{
+		static readonly Logger logger = LogManager.GetCurrentClassLogger();
+		readonly TcpClient client;
+		readonly System.IO.StreamReader reader;
+		readonly System.IO.StreamWriter writer;
+
+		public BsConnection(string address)
+		{
+			var colon = (address ?? "").LastIndexOf(':');
+			int port;
+			if (colon <= 0 || !int.TryParse(address.Substring(colon + 1), out port))
+				throw new ECRCommXException("Не задан адрес терминала: '{0}'".by(address));
+			try {
+				client = new TcpClient(address.Substring(0, colon), port) { ReceiveTimeout = 120000 };
+			} catch (SocketException e) {
+				throw new ECRCommXException("Нет связи с терминалом {0}: {1}".by(address, e.Message));
+			}
+			var stream = client.GetStream();
+			reader = new System.IO.StreamReader(stream, System.Text.Encoding.ASCII);
+			writer = new System.IO.StreamWriter(stream, System.Text.Encoding.ASCII) { AutoFlush = true, NewLine = "\n" };
+		}
+
+		/// <summary>Charges the card; null with the response code when the payment is declined.</summary>
+		public TransactionInfo Sale(decimal amount, out ISO8583_ResponseCode code)
+		{
+			string answer;
+			try {
+				writer.WriteLine("SALE {0}".by((long)(amount * 100)));
+				answer = reader.ReadLine();
+			} catch (System.IO.IOException e) {
+				throw new ECRCommXException("Ошибка связи с терминалом: " + e.Message);
+			}
+			logger.Debug("terminal: {0}", answer);
+			var parts = (answer ?? "").Split(' ');
+			int response;
+			if (!int.TryParse(parts[0], out response) || (response == 0 && parts.Length != 7))
+				throw new ECRCommXException("Некорректный ответ терминала: '{0}'".by(answer));
+			code = response;
+			if (response != 0)
+				return null;
+			return new TransactionInfo {
+				InvoiceNumber = uint.Parse(parts[1]), AuthCode = parts[2], RRN = parts[3],
+				TerminalID = parts[4], PAN = parts[5], RequireSignVerif = parts[6] == "1"
+			};
+		}
+
+		public void Dispose()
+		{
+			client.Close();
+		}
+	}
 }

@@ -245,5 +245,17 @@ namespace SC.Properties {
                 this["Terminal_RequireCashierSignature"] = value;
             }
         }
+    
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("127.0.0.1:2000")]
+        public string Terminal_Address {
+            get {
+                return ((string)(this["Terminal_Address"]));
+            }
+            set {
+                this["Terminal_Address"] = value;
+            }
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Linq;
 using Helpers;
 using Helpers.Cards;
+using Brivato.EKKR;
 
 namespace SC.Controls.Check
 {
