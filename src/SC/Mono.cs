@@ -18,7 +18,12 @@ namespace SC
             }
         }
 
-        /// <summary>Work-arounds for Mono's Windows Forms.</summary>
+        /// <summary>
+        /// Work-arounds for Mono's Windows Forms, applied to the main window's tree and menu and to
+        /// each screen opened by name. Under Mono 6.8 the tree, the menu (shortcuts included) and
+        /// the screens showed nothing that needed one, so these change nothing yet; what Mono did
+        /// need is mended where it showed (Регистрация's grid, the decimal cells, the progress window).
+        /// </summary>
         public static class Костыли
         {
             public static void Применить(TreeView tv)
