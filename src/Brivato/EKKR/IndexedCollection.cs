@@ -10,7 +10,7 @@ namespace Brivato.EKKR
 
     [DataContract(Name = "IndexedCollection", Namespace = "http://ekka.com.ua/petrol")]
     [DebuggerDisplay("{Count} items")]
-    public class IndexedCollection<T> : IIndexedCollection<T> where T : INumbered
+    public class IndexedCollection<T> : IIndexedCollection<T>, ICollection<T> where T : INumbered
     {
         private readonly Action<T> onAdded;
         private readonly Action<T> onRemoved;
