@@ -110,7 +110,7 @@ namespace EkkrEmulator
         void register_options()
         {
             if (Options.Contains("fuel"))
-                Add("CONf", r => new[] { "CONf" + FactoryNumber.GetHashCode().ToString("X8") });
+                register_fuel();
             if (Options.Contains("guid"))
                 Add("GUID", r => {
                     if (r.Length == 4)

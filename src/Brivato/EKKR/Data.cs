@@ -1,11 +1,13 @@
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 
 namespace Brivato.EKKR.Data
 {
     /// <summary>A tax letter of a fuel product.</summary>
+    [DataContract(Namespace = "http://vendor.example/petrol")]
     public struct Tax
     {
-        public char Letter { get; private set; }
+        [DataMember] public char Letter { get; private set; }
 
         public Tax(char letter) : this() { Letter = letter; }
 

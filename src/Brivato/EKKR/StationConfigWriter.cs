@@ -327,7 +327,7 @@ namespace Brivato.EKKR
 			if (value.ProductCode != null)
 				return "ASRE{1:D2}{2:D2}{3:D2}{4,4}{5,12}{6:D2}".FormatWith(null, dispenser.Number, value.Number, value.TankNumber, null, null, value.ProductCode.Value);
 			else
-				return "ASRE{1:D2}{2:D2}{3:D2}0000000000000000".FormatWith(null, dispenser.Number, value.Number, value.TankNumber);
+				return "ASRE{1:D2}{2:D2}{3:D2}000000000000000000".FormatWith(null, dispenser.Number, value.Number, value.TankNumber);
 		}
 	}
 }
