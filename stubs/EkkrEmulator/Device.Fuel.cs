@@ -134,6 +134,63 @@ namespace EkkrEmulator
                 Dispensers[d].Nozzles[n] = new Nozzle { Tank = t, ProductCode = r.Substring(26) };
                 return done(r);
             });
+            // A pour: the tank lets the fuel out and the nozzle counts its sum in the column given.
+            Func<string, int, long, long, Nozzle> pour = (r, column, ml, kopecks) => {
+                var d = in_range(r, 4, 2, MaxDispensers);
+                var n = in_range(r, 6, 2, MaxNozzles);
+                Dispenser dispenser;
+                Nozzle nozzle;
+                if (!Dispensers.TryGetValue(d, out dispenser) || !dispenser.Nozzles.TryGetValue(n, out nozzle))
+                    throw new DeviceError("SOFTACTIVE");
+                if (nozzle.OpenOrder)
+                    throw new DeviceError("SOFTINUSE");
+                var tank = Tanks[nozzle.Tank];
+                if (ml == 0 && tank.Price > 0)
+                    ml = kopecks * 1000 / tank.Price;
+                if (kopecks == 0)
+                    kopecks = ml * tank.Price / 1000;
+                if (ml <= 0)
+                    throw new DeviceError("SOFTPARAM");
+                tank.LetOut += ml;
+                nozzle.Sums[column] += kopecks;
+                return nozzle;
+            };
+            Add("THPR", r => {
+                if (r.Length != 4 + 10 + 4 + 9)
+                    throw new DeviceError("SOFTPARAM");
+                if (r.Substring(4, 10).TrimEnd() != (TechPassword ?? ""))
+                    throw new DeviceError("SOFTTHPAS");
+                long ml;
+                if (!long.TryParse(r.Substring(18), out ml))
+                    throw new DeviceError("SOFTPARAM");
+                pour(r.Remove(4, 10), 5, ml, 0);
+                return print("ТЕХПРОЛИВ " + (ml / 1000m).ToString("0.000", CultureInfo.InvariantCulture));
+            });
+            Add("TRGO", r => {
+                long ml, kopecks;
+                if (r.Length != 4 + 4 + 9 + 10 || !long.TryParse(r.Substring(8, 9), out ml) || !long.TryParse(r.Substring(17), out kopecks))
+                    throw new DeviceError("SOFTPARAM");
+                pour(r, 0, ml, kopecks);
+                OpenShift();
+                Receipts++;
+                QueuedChecks++;
+                return print("ЧЕК N" + Receipts, "ПАЛИВО", "СУМА " + (kopecks == 0 ? "" : (kopecks / 100m).ToString("0.00", CultureInfo.InvariantCulture)));
+            });
+            Add("TTRD", r => {
+                var t = in_range(r, 4, 2, MaxTanks);
+                long ml;
+                if (!Tanks.ContainsKey(t) || r.Length != 15 || !long.TryParse(r.Substring(6), out ml) || ml <= 0)
+                    throw new DeviceError("SOFTPARAM");
+                Tanks[t].TakenIn += ml;
+                return print("ПРИХІД РЕЗЕРВУАР " + t + " " + (ml / 1000m).ToString("0.000", CultureInfo.InvariantCulture));
+            });
+            Add("emst", r => {
+                if (r != "emstEMST")
+                    throw new DeviceError("SOFTPARAM");
+                foreach (var nozzle in Dispensers.Values.SelectMany(d => d.Nozzles.Values))
+                    nozzle.OpenOrder = false;
+                return done(r);
+            });
             Add("STPR", r => print(new[] { "КОНФІГУРАЦІЯ АЗС" }
                 .Concat(Products.Select(p => "ПАЛИВО {0} {1}".FormatWith(p.Key, p.Value.ShortName)))
                 .Concat(Tanks.Select(t => "РЕЗЕРВУАР {0} ПАЛИВО {1} ЦІНА {2:0.00}".FormatWith(t.Key, t.Value.Product, t.Value.Price / 100m)))

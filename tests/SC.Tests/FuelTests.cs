@@ -74,5 +74,66 @@ namespace SC.Tests
                 Assert.Equal('А', crez.Taxes.Single().Letter);
             });
         }
+    
+        static Device station()
+        {
+            var d = new Device("fuel");
+            d.Products[1] = new Device.Product { ShortName = "А-95", FullName = "Бензин", Unit = "л", FracDigits = 2 };
+            d.Tanks[1] = new Device.Tank { Product = 1, Taxes = "А", Price = 5000 };
+            d.Dispensers[1] = new Device.Dispenser { Settings = "0001100100000000000" };
+            d.Dispensers[1].Nozzles[1] = new Device.Nozzle { Tank = 1, ProductCode = "00" };
+            return d;
+        }
+
+        static ТехпроливUserControl pour(MainForm main, ТехпроливUserControl.FuellingMode mode)
+        {
+            var f = new UserControlHostForm<ТехпроливUserControl>();
+            f.UserControl.Mode = mode;
+            f.UserControl.FR = main.FR;
+            f.UserControl.toType<IPreinit>().Preinit();
+            f.Show();
+            return f.UserControl;
+        }
+
+        [Fact]
+        public void A_technical_pour_and_a_release_move_the_counters_in_the_report_and_open_orders_are_cancelled()
+        {
+            Gui.WithMainForm(station(), (main, emulator) => {
+                var tech = pour(main, ТехпроливUserControl.FuellingMode.Tech);
+                tech.volume.Value = 10;
+                emulator.Device.TechPassword = "77";
+                Assert.True(Assert.Throws<EkkrOperationErrorException>(() => tech.OnOK()).Response.ContainsMessage("SOFTTHPAS"));
+                tech.password.Text = "77";
+                tech.OnOK();
+
+                var release = pour(main, ТехпроливUserControl.FuellingMode.Check);
+                Assert.Equal("Отпуск топлива", release.Title);
+                release.sum.Value = 100;
+                release.OnOK();
+                Assert.Equal(1, emulator.Device.Receipts);
+                Assert.Equal(10000, emulator.Device.Dispensers[1].Nozzles[1].Sums[0]);
+
+                main.Field<SC.Internals.EkkrCmdToolStripMenuItem>("необнуляемыеСчётчикиТРКToolStripMenuItem").PerformClick();
+                Assert.Contains("РЕЗЕРВУАР 1 ВІДПУЩЕНО 12.000 ПРИЙНЯТО 0.000", emulator.Device.Paper);
+
+                emulator.Device.Dispensers[1].Nozzles[1].OpenOrder = true;
+                using (new DialogAnswers(System.Windows.Forms.DialogResult.OK))
+                    main.Call("прерываниеВсехТранзакцийToolStripMenuItem_Click", null, EventArgs.Empty);
+                Assert.False(emulator.Device.Dispensers[1].Nozzles[1].OpenOrder);
+            });
+        }
+
+        [Fact]
+        public void Incoming_fuel_is_recorded_and_a_zero_volume_refused()
+        {
+            Gui.WithMainForm(station(), (main, emulator) => {
+                var screen = Gui.Open<ПриходГСМ>("ПриходГСМ");
+                Assert.Equal("Не указан объём", Assert.Throws<InvalidOperationException>(() => screen.OnOK()).Message);
+                screen.volume.Value = 1500.5m;
+                screen.OnOK();
+                Assert.Equal(1500500, emulator.Device.Tanks[1].TakenIn);
+                Assert.Equal(1500.5m, main.FR.Connection.GetValue<CREZ>(1).Принято);
+            });
+        }
     }
 }
