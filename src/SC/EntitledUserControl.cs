@@ -37,6 +37,18 @@ namespace SC
         {
         }
 
+        /// <summary>"Добавить" and "Удалить" under a list, for the screens that edit one.</summary>
+        protected static FlowLayoutPanel ListButtons(Action add, Action remove)
+        {
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
+            var add_button = new Button { Text = "Добавить", AutoSize = true };
+            var remove_button = new Button { Text = "Удалить", AutoSize = true };
+            add_button.Click += (o, e) => add();
+            remove_button.Click += (o, e) => remove();
+            buttons.Controls.AddRange(new Control[] { add_button, remove_button });
+            return buttons;
+        }
+
         int rows;
 
         /// <summary>Where AddRow puts its first row.</summary>

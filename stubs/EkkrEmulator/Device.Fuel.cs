@@ -33,6 +33,18 @@ namespace EkkrEmulator
             return n;
         }
 
+        /// <summary>The nozzle of the dispenser (D2 at 4) and nozzle (D2 at 6) numbers; null when not set up.</summary>
+        Nozzle nozzle_at(string r)
+        {
+            var d = in_range(r, 4, 2, MaxDispensers);
+            var n = in_range(r, 6, 2, MaxNozzles);
+            Dispenser dispenser;
+            Nozzle nozzle = null;
+            if (Dispensers.TryGetValue(d, out dispenser))
+                dispenser.Nozzles.TryGetValue(n, out nozzle);
+            return nozzle;
+        }
+
         void register_fuel()
         {
             Add("CONf", r => new[] { "CONf1" });
@@ -43,12 +55,7 @@ namespace EkkrEmulator
                 return new[] { "CTRP" + d.ToString("D2") + (Dispensers.TryGetValue(d, out dispenser) ? dispenser.Settings : "0000" + "1" + "00" + "1" + "00000000" + "000") };
             });
             Add("CKRP", r => {
-                var d = in_range(r, 4, 2, MaxDispensers);
-                var n = in_range(r, 6, 2, MaxNozzles);
-                Dispenser dispenser;
-                Nozzle nozzle = null;
-                if (Dispensers.TryGetValue(d, out dispenser))
-                    dispenser.Nozzles.TryGetValue(n, out nozzle);
+                var nozzle = nozzle_at(r);
                 return new[] { "CKRP" + (nozzle == null ? 0 : nozzle.Tank).ToString("D2") };
             });
             Add("CREZ", r => {
@@ -75,12 +82,7 @@ namespace EkkrEmulator
                 })) };
             });
             Add("CPIS", r => {
-                var d = in_range(r, 4, 2, MaxDispensers);
-                var n = in_range(r, 6, 2, MaxNozzles);
-                Dispenser dispenser;
-                Nozzle nozzle = null;
-                if (Dispensers.TryGetValue(d, out dispenser))
-                    dispenser.Nozzles.TryGetValue(n, out nozzle);
+                var nozzle = nozzle_at(r);
                 return new[] { "CPIS" + string.Concat((nozzle == null ? new long[6] : nozzle.Sums).Select(s => s.ToString("D10"))) };
             });
             Add("VPMM", r => {
@@ -136,11 +138,8 @@ namespace EkkrEmulator
             });
             // A pour: the tank lets the fuel out and the nozzle counts its sum in the column given.
             Func<string, int, long, long, Nozzle> pour = (r, column, ml, kopecks) => {
-                var d = in_range(r, 4, 2, MaxDispensers);
-                var n = in_range(r, 6, 2, MaxNozzles);
-                Dispenser dispenser;
-                Nozzle nozzle;
-                if (!Dispensers.TryGetValue(d, out dispenser) || !dispenser.Nozzles.TryGetValue(n, out nozzle))
+                var nozzle = nozzle_at(r);
+                if (nozzle == null)
                     throw new DeviceError("SOFTACTIVE");
                 if (nozzle.OpenOrder)
                     throw new DeviceError("SOFTINUSE");

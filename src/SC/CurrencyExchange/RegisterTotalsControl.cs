@@ -19,18 +19,12 @@ namespace SC.CurrencyExchange
         {
             Title = "Документ подведения итогов по валюте";
             Size = new Size(760, 300);
-            var add = new Button { Text = "Добавить", AutoSize = true };
-            var remove = new Button { Text = "Удалить", AutoSize = true };
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
-            buttons.Controls.AddRange(new Control[] { add, remove });
             Controls.Add(grid);
-            Controls.Add(buttons);
-            grid.DataSource = operations;
-            add.Click += (o, e) => operations.Add(new RegisterTotalsOperation(OperationType.Купівля));
-            remove.Click += (o, e) => {
+            Controls.Add(ListButtons(() => operations.Add(new RegisterTotalsOperation(OperationType.Купівля)), () => {
                 if (grid.CurrentRow != null)
                     operations.RemoveAt(grid.CurrentRow.Index);
-            };
+            }));
+            grid.DataSource = operations;
         }
 
         [Operation("Документ подведения итогов по валюте")]

@@ -36,7 +36,7 @@ namespace SC.Fuel
             dispensers_grid = (DataGridView)page_dispensers.Controls[0];
             nozzles_grid = new DataGridView { Dock = DockStyle.Bottom, Height = 150, AllowUserToAddRows = false };
             page_dispensers.Controls.Add(nozzles_grid);
-            page_dispensers.Controls.Add(list_buttons(() => (nozzles_grid.DataSource as BindingList<NozzleConfig>)?.AddNew(), () => {
+            page_dispensers.Controls.Add(ListButtons(() => (nozzles_grid.DataSource as BindingList<NozzleConfig>)?.AddNew(), () => {
                 var list = nozzles_grid.DataSource as BindingList<NozzleConfig>;
                 if (list != null && nozzles_grid.CurrentRow != null)
                     list.RemoveAt(nozzles_grid.CurrentRow.Index);
@@ -74,22 +74,11 @@ namespace SC.Fuel
             var page = new TabPage(text);
             var grid = new DataGridView { Dock = DockStyle.Fill, DataSource = list, AllowUserToAddRows = false };
             page.Controls.Add(grid);
-            page.Controls.Add(list_buttons(() => list.AddNew(), () => {
+            page.Controls.Add(ListButtons(() => list.AddNew(), () => {
                 if (grid.CurrentRow != null)
                     list.RemoveAt(grid.CurrentRow.Index);
             }));
             return page;
-        }
-
-        static FlowLayoutPanel list_buttons(Action add, Action remove)
-        {
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
-            var add_button = new Button { Text = "Добавить", AutoSize = true };
-            var remove_button = new Button { Text = "Удалить", AutoSize = true };
-            add_button.Click += (o, e) => add();
-            remove_button.Click += (o, e) => remove();
-            buttons.Controls.AddRange(new Control[] { add_button, remove_button });
-            return buttons;
         }
 
         internal void Open(string file)

@@ -20,26 +20,20 @@ namespace SC.ПТКС
         {
             Title = "ПТКС: получатели платежей";
             Size = new Size(760, 300);
-            var add = new Button { Text = "Добавить", AutoSize = true };
-            var remove = new Button { Text = "Удалить", AutoSize = true };
-            var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
-            buttons.Controls.AddRange(new Control[] { add, remove });
             Controls.Add(grid);
-            Controls.Add(buttons);
+            Controls.Add(ListButtons(() => получатели.AddNew(), () => {
+                var current = grid.CurrentRow?.DataBoundItem as Получатель;
+                if (current != null) {
+                    removed.Add(current);
+                    получатели.Remove(current);
+                }
+            }));
             grid.DataSource = получатели;
             получатели.AllowNew = true;
             получатели.ListChanged += (o, e) => {
                 if (loaded && e.NewIndex >= 0 && e.NewIndex < получатели.Count
                     && (e.ListChangedType == System.ComponentModel.ListChangedType.ItemChanged || e.ListChangedType == System.ComponentModel.ListChangedType.ItemAdded))
                     получатели[e.NewIndex].Программировать = true;
-            };
-            add.Click += (o, e) => получатели.AddNew();
-            remove.Click += (o, e) => {
-                var current = grid.CurrentRow?.DataBoundItem as Получатель;
-                if (current != null) {
-                    removed.Add(current);
-                    получатели.Remove(current);
-                }
             };
         }
 
