@@ -17,7 +17,7 @@ namespace System
 		/// <summary>FormatWith under the name the card terminal's code uses.</summary>
 		public static string by(this string format, params object[] args)
 		{
-			return string.Format(format, args);
+			return format.FormatWith(args);
 		}
 
 		public static T toType<T>(this object o)

@@ -170,7 +170,7 @@ namespace SC
             } catch (EkkrNotSupportedException) {
                 drel_answer = null;
             }
-            var now = DateTime.ParseExact(GetAnswer("GETD"), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+            var now = device_now();
 
             БензиноваяКасса = probe("CONf");
             SupportsMDMD = probe("MDMD260100");
@@ -253,31 +253,37 @@ namespace SC
             return new TLV(Command(new TLV(tag, value).ToMDMD()));
         }
 
-        /// <summary>Documents waiting for transfer to the tax server.</summary>
-        public int Документов_для_ДПА_в_очереди()
+        /// <summary>The КЛЭФ's full status (MDMD 27).</summary>
+        full_dpa_status full_status()
         {
-            if (КЛЭФ)
-                return new full_dpa_status(MDMD(0x27, new byte[] { 0x00 })).TOTAL_PKG;
+            return new full_dpa_status(MDMD(0x27, new byte[] { 0x00 }));
+        }
+
+        /// <summary>The local modem's status block (MDMD 28 FF): total at 0, seconds to the lock at 18.</summary>
+        byte[] local_status()
+        {
             var status = MDMD(0x28, new byte[] { 0xFF });
             if (status.Tag != 0x48 || status.Length < 22)
                 throw new BadMDMDAnswerException(null);
-            return BitConverter.ToInt32(status.Value, 0);
+            return status.Value;
+        }
+
+        DateTime device_now()
+        {
+            return DateTime.ParseExact(GetAnswer("GETD"), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Documents waiting for transfer to the tax server.</summary>
+        public int Документов_для_ДПА_в_очереди()
+        {
+            return КЛЭФ ? full_status().TOTAL_PKG : BitConverter.ToInt32(local_status(), 0);
         }
 
         /// <summary>Reads how many seconds remain until the register locks itself.</summary>
         public void UpdateLockTime()
         {
-            int seconds;
-            if (КЛЭФ)
-                seconds = new full_dpa_status(MDMD(0x27, new byte[] { 0x00 })).H_SEC;
-            else {
-                var status = MDMD(0x28, new byte[] { 0xFF });
-                if (status.Tag != 0x48 || status.Length < 22)
-                    throw new BadMDMDAnswerException(null);
-                seconds = BitConverter.ToInt32(status.Value, 18);
-            }
-            var now = DateTime.ParseExact(GetAnswer("GETD"), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
-            LockTime = now.AddSeconds(seconds);
+            var seconds = КЛЭФ ? full_status().H_SEC : BitConverter.ToInt32(local_status(), 18);
+            LockTime = device_now().AddSeconds(seconds);
         }
 
         public void Персонализация()

@@ -47,7 +47,7 @@ namespace SC.Tests
                 Assert.Equal(new[] { 1, 2 }, device.Dispensers[1].Nozzles.Keys);
                 Assert.Equal("07", device.Dispensers[1].Nozzles[2].ProductCode);
 
-                main.Call("конфигурацияАЗСToolStripMenuItem_Click", null, EventArgs.Empty);
+                main.RunHandler("конфигурацияАЗСToolStripMenuItem_Click");
                 Assert.Contains("ТРК 1 КРАН 2 РЕЗЕРВУАР 2", device.Paper);
 
                 device.Dispensers[1].Nozzles[1].OpenOrder = true;
@@ -118,7 +118,7 @@ namespace SC.Tests
 
                 emulator.Device.Dispensers[1].Nozzles[1].OpenOrder = true;
                 using (new DialogAnswers(System.Windows.Forms.DialogResult.OK))
-                    main.Call("прерываниеВсехТранзакцийToolStripMenuItem_Click", null, EventArgs.Empty);
+                    main.RunHandler("прерываниеВсехТранзакцийToolStripMenuItem_Click");
                 Assert.False(emulator.Device.Dispensers[1].Nozzles[1].OpenOrder);
             });
         }

@@ -93,6 +93,12 @@ namespace SC.Tests
             return host.UserControl;
         }
 
+        /// <summary>Runs one of MainForm's menu handlers as a click would.</summary>
+        public static void RunHandler(this MainForm main, string handler)
+        {
+            main.Call(handler, null, EventArgs.Empty);
+        }
+
         public static T Field<T>(this object o, string name)
         {
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);

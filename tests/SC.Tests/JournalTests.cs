@@ -27,8 +27,8 @@ namespace SC.Tests
 
         static void two_receipts_and_a_z(MainForm main)
         {
-            main.Call("фискальныйЧекToolStripMenuItem_Click", null, EventArgs.Empty);
-            main.Call("фискальныйЧекToolStripMenuItem_Click", null, EventArgs.Empty);
+            main.RunHandler("фискальныйЧекToolStripMenuItem_Click");
+            main.RunHandler("фискальныйЧекToolStripMenuItem_Click");
             main.FR.Command("NREP");
         }
 

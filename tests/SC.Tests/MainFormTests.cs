@@ -49,7 +49,7 @@ namespace SC.Tests
         {
             Gui.WithMainForm(new Device("ptks"), (main, emulator) => {
                 Assert.True(main.FR.PRGT_Supported);
-                main.Call("отключитьЭККРToolStripMenuItem_Click", null, EventArgs.Empty);
+                main.RunHandler("отключитьЭККРToolStripMenuItem_Click");
                 Gui.WaitFor(() => main.Field<TreeView>("treeView1").Nodes.Count == 0);
                 Assert.False(main.FR.IsConnected);
                 Assert.False(main.FR.PRGT_Supported);
@@ -107,7 +107,7 @@ namespace SC.Tests
         public void Copy_all_and_save_write_the_tree()
         {
             Gui.WithMainForm(new Device(), (main, emulator) => {
-                main.Call("копироватьToolStripMenuItem_Click", null, EventArgs.Empty);
+                main.RunHandler("копироватьToolStripMenuItem_Click");
                 Assert.Contains("    Заводской номер: 0000012345", Clipboard.GetText());
 
                 var sw = new StringWriter();
@@ -115,7 +115,7 @@ namespace SC.Tests
                 Assert.StartsWith("ЭККР", sw.ToString());
 
                 main.FR.Disconnect();
-                main.Call("копироватьToolStripMenuItem_Click", null, EventArgs.Empty);
+                main.RunHandler("копироватьToolStripMenuItem_Click");
             });
         }
     }

@@ -53,7 +53,7 @@ namespace SC.Tests
                 Assert.StartsWith("Недопустимый адрес", Assert.Throws<InvalidOperationException>(() => again.OnOK()).Message);
 
                 using (var answers = new DialogAnswers()) {
-                    main.Call("информацияОМодемеToolStripMenuItem_Click", null, EventArgs.Empty);
+                    main.RunHandler("информацияОМодемеToolStripMenuItem_Click");
                     Assert.Contains("IP-адрес: 10.0.3.7", answers.Texts.Single());
                 }
             });

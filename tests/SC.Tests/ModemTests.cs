@@ -10,17 +10,12 @@ namespace SC.Tests
     /// <summary>The modem menu's handlers in MainForm.</summary>
     public class ModemTests
     {
-        static void click(MainForm main, string handler)
-        {
-            main.Call(handler, null, EventArgs.Empty);
-        }
-
         [Fact]
         public void Device_info_shows_the_modem_block_and_the_versions()
         {
             Gui.WithMainForm(new Device("modem", "klef"), (main, emulator) => {
                 using (var answers = new DialogAnswers()) {
-                    click(main, "информацияОМодемеToolStripMenuItem_Click");
+                    main.RunHandler("информацияОМодемеToolStripMenuItem_Click");
                     var text = answers.Texts.Single();
                     Assert.Contains("UID: 4D4F4445-4D000000-00000000-00003039", text);
                     Assert.Contains("MAC: 02:00:00:12:34:5A", text);
@@ -37,7 +32,7 @@ namespace SC.Tests
             var modem = new Device("modem") { QueuedZ = 1, QueuedChecks = 2 };
             Gui.WithMainForm(modem, (main, emulator) => {
                 using (var answers = new DialogAnswers()) {
-                    click(main, "состояниеToolStripMenuItem_Click");
+                    main.RunHandler("состояниеToolStripMenuItem_Click");
                     var text = answers.Texts.Single();
                     Assert.Contains("Z-отчёты: 1", text);
                     Assert.Contains("Чеки: 2", text);
@@ -48,7 +43,7 @@ namespace SC.Tests
             var klef = new Device("modem", "klef") { QueuedChecks = 4, LockAfter = TimeSpan.FromHours(-1) };
             Gui.WithMainForm(klef, (main, emulator) => {
                 using (var answers = new DialogAnswers()) {
-                    click(main, "состояниеToolStripMenuItem_Click");
+                    main.RunHandler("состояниеToolStripMenuItem_Click");
                     var text = answers.Texts.Single();
                     Assert.Contains("Память КЛЭФ: использовано 25%", text);
                     Assert.Contains("Пакетов данных для передачи: 4", text);
@@ -73,12 +68,12 @@ namespace SC.Tests
         {
             Gui.WithMainForm(new Device("modem") { QueuedZ = 1, QueuedChecks = 1 }, (main, emulator) => {
                 using (var answers = new DialogAnswers()) {
-                    click(main, "toolStripMenuItem15_Click");
+                    main.RunHandler("toolStripMenuItem15_Click");
                     Assert.Equal("Данные переданы", answers.Texts.Last());
                     Assert.Equal(0, emulator.Device.QueuedZ);
-                    click(main, "инициироватьПередачуДанныхНаСерверЭквайераToolStripMenuItem_Click");
+                    main.RunHandler("инициироватьПередачуДанныхНаСерверЭквайераToolStripMenuItem_Click");
                     Assert.Equal("Все документы (1) переданы", answers.Texts.Last());
-                    click(main, "инициироватьПередачуДанныхНаСерверЭквайераToolStripMenuItem_Click");
+                    main.RunHandler("инициироватьПередачуДанныхНаСерверЭквайераToolStripMenuItem_Click");
                     Assert.Equal("Нет документов для передачи", answers.Texts.Last());
                 }
             });
@@ -89,10 +84,10 @@ namespace SC.Tests
         {
             Gui.WithMainForm(new Device("modem"), (main, emulator) => {
                 using (new DialogAnswers(DialogResult.No))
-                    Assert.Throws<OperationCanceledException>(() => click(main, "персонализацияУстройстваToolStripMenuItem_Click"));
+                    Assert.Throws<OperationCanceledException>(() => main.RunHandler("персонализацияУстройстваToolStripMenuItem_Click"));
                 Assert.False(emulator.Device.Personalized);
                 using (var answers = new DialogAnswers(DialogResult.Yes)) {
-                    click(main, "персонализацияУстройстваToolStripMenuItem_Click");
+                    main.RunHandler("персонализацияУстройстваToolStripMenuItem_Click");
                     Assert.Equal("Запрос на персонализацию отправлен", answers.Texts.Last());
                 }
                 Assert.True(emulator.Device.Personalized);

@@ -13,28 +13,23 @@ namespace SC.Tests
     /// <summary>MainForm's own device operations, run through its handlers.</summary>
     public class OperationsTests
     {
-        static void click(MainForm main, string handler)
-        {
-            main.Call(handler, null, EventArgs.Empty);
-        }
-
         [Fact]
         public void Test_receipt_prints_in_article_modes_0_and_2_and_is_refused_in_mode_1()
         {
             Gui.WithMainForm(new Device(), (main, emulator) => {
-                click(main, "фискальныйЧекToolStripMenuItem_Click");
+                main.RunHandler("фискальныйЧекToolStripMenuItem_Click");
                 Assert.Equal(1, emulator.Device.Receipts);
                 Assert.Contains(emulator.Device.Paper, l => l.Contains("тест"));
                 Gui.WaitFor(() => Gui.TreeText(main).Contains("Чеков в смене: 1"));
 
                 emulator.Device.ArmoMode = 2;
                 main.FR.Reload();
-                click(main, "фискальныйЧекToolStripMenuItem_Click");
+                main.RunHandler("фискальныйЧекToolStripMenuItem_Click");
                 Assert.Equal(2, emulator.Device.Receipts);
 
                 emulator.Device.ArmoMode = 1;
                 main.FR.Reload();
-                Assert.Throws<EkkrNotSupportedException>(() => click(main, "фискальныйЧекToolStripMenuItem_Click"));
+                Assert.Throws<EkkrNotSupportedException>(() => main.RunHandler("фискальныйЧекToolStripMenuItem_Click"));
             });
         }
 
@@ -42,12 +37,12 @@ namespace SC.Tests
         public void Zero_Z_report_is_refused_while_a_shift_is_open_and_runs_once_it_is_closed()
         {
             Gui.WithMainForm(new Device(), (main, emulator) => {
-                var e = Assert.Throws<InvalidOperationException>(() => click(main, "нулевойZотчётToolStripMenuItem_Click"));
+                var e = Assert.Throws<InvalidOperationException>(() => main.RunHandler("нулевойZотчётToolStripMenuItem_Click"));
                 Assert.Contains("открытая смена", e.Message);
                 Assert.Equal(0, emulator.Device.ZNumber);
 
                 emulator.Device.ShiftOpen = false;
-                click(main, "нулевойZотчётToolStripMenuItem_Click");
+                main.RunHandler("нулевойZотчётToolStripMenuItem_Click");
                 Assert.Equal(1, emulator.Device.ZNumber);
                 Gui.WaitFor(() => Gui.TreeText(main).Contains("Последний Z-отчёт: 1"));
             });
@@ -58,7 +53,7 @@ namespace SC.Tests
         {
             Gui.WithMainForm(new Device("M301"), (main, emulator) => {
                 emulator.Device.ShiftOpen = false;
-                Assert.Throws<EkkrNotSupportedException>(() => click(main, "нулевойZотчётToolStripMenuItem_Click"));
+                Assert.Throws<EkkrNotSupportedException>(() => main.RunHandler("нулевойZотчётToolStripMenuItem_Click"));
                 Assert.Equal(0, emulator.Device.ZNumber);
             });
         }
@@ -78,7 +73,7 @@ namespace SC.Tests
                     abort.PerformClick();
                 };
                 timer.Start();
-                click(main, "тестВстроенногоИндикатораToolStripMenuItem_Click");
+                main.RunHandler("тестВстроенногоИндикатораToolStripMenuItem_Click");
                 Assert.Equal(new[] { "10000000000", "21111111111" }, texts.Take(2));
                 Assert.Equal("", emulator.Device.DisplayText);
             });
@@ -89,10 +84,10 @@ namespace SC.Tests
         {
             Gui.WithMainForm(new Device { ServicePassword = "123" }, (main, emulator) => {
                 using (new DialogAnswers(DialogResult.No))
-                    click(main, "сбросПаролейToolStripMenuItem_Click");
+                    main.RunHandler("сбросПаролейToolStripMenuItem_Click");
                 Assert.Equal("123", emulator.Device.ServicePassword);
                 using (var answers = new DialogAnswers(DialogResult.Yes)) {
-                    click(main, "сбросПаролейToolStripMenuItem_Click");
+                    main.RunHandler("сбросПаролейToolStripMenuItem_Click");
                     Assert.Equal("Пароли сброшены", answers.Texts.Last());
                 }
                 Assert.Null(emulator.Device.ServicePassword);
