@@ -134,7 +134,18 @@ namespace System.Windows.Forms
 		/// </summary>
 		public static void BeginInvokeAction(this Control c, Action a)
 		{
-			c.BeginInvoke(a);
+			// Raised here: Mono keeps an exception of a posted delegate in its IAsyncResult.
+			c.BeginInvoke((Action)(() =>
+			{
+				try
+				{
+					a();
+				}
+				catch (Exception e)
+				{
+					Application.OnThreadException(e);
+				}
+			}));
 		}
 
 		public static void InvokeAction(this Control c, Action a)

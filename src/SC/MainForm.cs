@@ -57,6 +57,8 @@ namespace SC
 
         Mono.Костыли.Применить(menuStrip1);
 
+        Mono.Костыли.Применить(Properties.Settings.Default);
+
         this.FormClosed += delegate
         {
           Application.Exit();
@@ -794,7 +796,9 @@ namespace SC
 
       // While another window is active, the refresh is only flagged. MainForm_Activated then runs
       // it once with force.
-      if (Form.ActiveForm == this || force)
+      // Under Mono no window is active for a while after a modal one closes, and Activated does
+      // not follow.
+      if (Form.ActiveForm == this || force || (Mono.Detected && Form.ActiveForm == null))
       {
         refresh_ekkr_state_scheduled = false;
         BackgroundOperation.Run(FR.Reload);

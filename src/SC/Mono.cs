@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Configuration;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace SC
@@ -19,10 +23,8 @@ namespace SC
         }
 
         /// <summary>
-        /// Work-arounds for Mono's Windows Forms, applied to the main window's tree and menu and to
-        /// each screen opened by name. Under Mono 6.8 the tree, the menu (shortcuts included) and
-        /// the screens showed nothing that needed one, so these change nothing yet; what Mono did
-        /// need is mended where it showed (Регистрация's grid, the decimal cells, the progress window).
+        /// Work-arounds for Mono's Windows Forms, applied to the main window's tree and menu, to
+        /// the settings and to each screen opened by name.
         /// </summary>
         public static class Костыли
         {
@@ -30,8 +32,53 @@ namespace SC
             {
             }
 
+            /// <summary>
+            /// Mono runs a menu shortcut before it dispatches the key, outside the guard that raises
+            /// Application.ThreadException, so an exception in the item's action ends the program.
+            /// The shortcuts are taken off the items (their text stays) and handled in the
+            /// window's KeyDown, which runs inside that guard.
+            /// </summary>
             public static void Применить(MenuStrip menu)
             {
+                var form = menu.FindForm();
+                form.KeyPreview = true;
+                foreach (var item in menu_items(menu.Items).Where(i => i.ShortcutKeys != Keys.None))
+                {
+                    var keys = item.ShortcutKeys;
+                    item.ShortcutKeyDisplayString = TypeDescriptor.GetConverter(typeof(Keys)).ConvertToString(keys);
+                    item.ShortcutKeys = Keys.None;
+                    form.KeyDown += (o, e) =>
+                    {
+                        if (e.KeyData == keys && item.Enabled)
+                        {
+                            e.Handled = true;
+                            item.PerformClick();
+                        }
+                    };
+                }
+            }
+
+            static IEnumerable<ToolStripMenuItem> menu_items(ToolStripItemCollection items)
+            {
+                foreach (var item in items.OfType<ToolStripMenuItem>())
+                {
+                    yield return item;
+                    foreach (var child in menu_items(item.DropDownItems))
+                        yield return child;
+                }
+            }
+
+            /// <summary>
+            /// Mono saves a setting that still holds its default as an empty value, which a string
+            /// setting reads back after a restart. Each value is set to itself before saving.
+            /// </summary>
+            public static void Применить(ApplicationSettingsBase settings)
+            {
+                settings.SettingsSaving += (o, e) =>
+                {
+                    foreach (SettingsProperty p in settings.Properties)
+                        settings[p.Name] = settings[p.Name];
+                };
             }
 
             public static void Применить(Control control, string formName)

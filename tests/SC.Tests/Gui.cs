@@ -113,6 +113,21 @@ namespace SC.Tests
             }
         }
 
+        /// <summary>
+        /// Presses a key on target as Mono's message loop hands it on: the shortcut pass first,
+        /// then, when that leaves it, the window's own handling, posted.
+        /// </summary>
+        public static void PressKey(Control target, Keys key)
+        {
+            var m = Message.Create(target.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+            if (target.PreProcessControlMessage(ref m) == PreProcessControlState.MessageProcessed)
+                return;
+            var post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI")
+                .GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
+                .First(x => x.Name == "PostMessage" && x.GetParameters().Length == 4);
+            post.Invoke(null, new object[] { m.HWnd, Enum.ToObject(post.GetParameters()[1].ParameterType, m.Msg), m.WParam, m.LParam });
+        }
+
         /// <summary>Lets the GUI thread handle what is posted to it until done() holds.</summary>
         public static void WaitFor(Func<bool> done, int seconds = 10)
         {

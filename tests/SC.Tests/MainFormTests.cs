@@ -66,9 +66,26 @@ namespace SC.Tests
                 Assert.Contains("X-ОТЧЁТ", emulator.Device.Paper);
                 main.Field<EkkrCmdToolStripMenuItem>("zотчётToolStripMenuItem").PerformClick();
                 Assert.Equal(1, emulator.Device.ZNumber);
-                main.refresh_ekkr_state(true);
                 Gui.WaitFor(() => Gui.TreeText(main).Contains("Последний Z-отчёт: 1"));
                 Assert.Contains("Состояние: закрыта", Gui.TreeText(main));
+            });
+        }
+
+        [Fact]
+        public void Shortcuts_run_their_items_and_an_error_in_one_is_shown_and_the_console_goes_on()
+        {
+            Gui.WithMainForm(new Device(), (main, emulator) => {
+                var tree = main.Field<TreeView>("treeView1");
+                Gui.PressKey(tree, Keys.F2);
+                Gui.WaitFor(() => Gui.TreeText(main).Contains("Чеков в смене: 1"));
+
+                using (var answers = new DialogAnswers()) {
+                    Gui.PressKey(tree, Keys.F3);
+                    Gui.WaitFor(() => answers.Texts.Any());
+                    Assert.Contains("открытая смена", answers.Texts[0]);
+                }
+                Assert.False(main.IsDisposed);
+                Assert.True(main.FR.IsConnected);
             });
         }
 

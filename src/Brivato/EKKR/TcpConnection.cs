@@ -119,7 +119,8 @@ namespace Brivato.EKKR
 
         /// <summary>
         /// Keeps one peek-read pending at a time; Peek leaves the byte in the socket for the
-        /// command reader. Zero bytes or an error means the peer closed, so IsConnected is cleared.
+        /// command reader. Zero bytes or an error other than a receive timeout means the peer
+        /// closed, so IsConnected is cleared.
         /// </summary>
         [MethodImpl(MethodImplOptions.Synchronized)]
         private void wait_for_tcp_disconnect(Socket s)
@@ -132,7 +133,10 @@ namespace Brivato.EKKR
                     try {
                         var len = s.EndReceive(iar, out var error);
                         // A byte is available, so the connection is alive; the watch is re-armed.
-                        if (len == 1 && error == SocketError.Success) 
+                        // So it is when the command reader took the byte first: Mono's peek then
+                        // waits for the next one up to the reader's ReceiveTimeout and ends with
+                        // WouldBlock.
+                        if (len == 1 && error == SocketError.Success || error == SocketError.WouldBlock)
                             wait_for_tcp_disconnect(s);
                         else
                             IsConnected = false;
