@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Configuration;
@@ -79,6 +80,57 @@ namespace SC
                     foreach (SettingsProperty p in settings.Properties)
                         settings[p.Name] = settings[p.Name];
                 };
+            }
+
+            /// <summary>
+            /// Mono's combo column shows a value as it is, not as its item's DisplayMember; its
+            /// editor starts on the first item, not on the cell's value; and the chosen text is
+            /// parsed with the value type's converter, without CellParsing. Its cells are made
+            /// ones that map the value to its text and back through the column's DataSource.
+            /// </summary>
+            public static void Применить(DataGridViewComboBoxColumn column)
+            {
+                column.CellTemplate = new ComboBoxCell
+                {
+                    DataSource = column.DataSource,
+                    DisplayMember = column.DisplayMember,
+                    ValueMember = column.ValueMember,
+                };
+            }
+
+            class ComboBoxCell : DataGridViewComboBoxCell
+            {
+                object item(string member, object value)
+                {
+                    return ((IEnumerable)DataSource).Cast<object>().FirstOrDefault(i => Equals(get(i, member), value));
+                }
+
+                static object get(object item, string member)
+                {
+                    return TypeDescriptor.GetProperties(item)[member].GetValue(item);
+                }
+
+                protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
+                    TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+                {
+                    var i = item(ValueMember, value);
+                    return i != null ? get(i, DisplayMember)
+                        : base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+                }
+
+                public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
+                    TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+                {
+                    var i = item(DisplayMember, formattedValue);
+                    return i != null ? get(i, ValueMember)
+                        : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+                }
+
+                public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+                {
+                    base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+                    ((ComboBox)DataGridView.EditingControl).SelectedValue = GetValue(rowIndex);
+                }
             }
 
             public static void Применить(Control control, string formName)

@@ -166,7 +166,11 @@ namespace EkkrEmulator
             });
             Add("RESB", r => { totals_document = new List<string>(); return done(r); });
             Add("RESP", r => {
-                if (totals_document == null || r.Length < 5 + 3 + 12 + 12 + 4 + 20 || !programmed(number(r, 5, 3)))
+                // Kind, code, rate, date, count, both sums; a conversion (6) has its second
+                // currency before the sums and its fee after them.
+                var op = number(r, 4, 1);
+                if (totals_document == null || !(op >= 1 && op <= 4 || op == 6) || !programmed(number(r, 5, 3))
+                    || r.Length != 4 + 1 + 3 + 12 + 12 + 4 + 20 + (op == 6 ? 3 + 10 : 0) || op == 6 && !programmed(number(r, 36, 3)))
                     throw new DeviceError("SOFTPARAM");
                 totals_document.Add(r.Substring(4));
                 return done(r);

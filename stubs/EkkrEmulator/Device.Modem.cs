@@ -46,6 +46,17 @@ namespace EkkrEmulator
             return ms.ToArray();
         }
 
+        /// <summary>1 when a tcp connection to the server opens within two seconds, else 0.</summary>
+        static byte reachable(string host, int port)
+        {
+            try {
+                using (var client = new System.Net.Sockets.TcpClient())
+                    return (byte)(client.ConnectAsync(host, port).Wait(2000) && client.Connected ? 1 : 0);
+            } catch (AggregateException) {
+                return 0;
+            }
+        }
+
         /// <summary>"MDMD" + tag (2 hex) + length (2 hex) + data (hex); the reply has the same layout.</summary>
         IEnumerable<string> mdmd(string r)
         {
@@ -94,7 +105,16 @@ namespace EkkrEmulator
                         else if (QueuedChecks > 0) QueuedChecks--;
                         else if (QueuedService > 0) QueuedService--;
                         LastLink = Now;
-                    } else if (data[0] < 0xFD)
+                    } else if (data[0] == 0xFE) {
+                        // The acquirer: by name (0x5A) when flag 2 says so, else by address (0x56).
+                        var by_name = (BitConverter.ToUInt16(ModemBlock, 0) & 2) != 0;
+                        var host = by_name ? Encoding.ASCII.GetString(ModemBlock, 26, 30).TrimEnd('\0', ' ') : new System.Net.IPAddress(ModemBlock.Skip(22).Take(4).ToArray()).ToString();
+                        return new[] { tlv(0x42, new byte[] { reachable(host, BitConverter.ToUInt16(ModemBlock, 56)) }) };
+                    } else if (data[0] >= 0xFD) {
+                        // The statistics server (0x7A, port 0x7E), checked (FF) or sent to (FD).
+                        var host = new System.Net.IPAddress(ModemBlock.Skip(58).Take(4).ToArray()).ToString();
+                        return new[] { tlv(0x42, new byte[] { reachable(host, BitConverter.ToUInt16(ModemBlock, 62)) }) };
+                    } else
                         throw new DeviceError("SOFTPARAM");
                     return new[] { tlv(0x42, new byte[] { 1 }) };
                 case 0x27:

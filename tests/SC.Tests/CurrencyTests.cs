@@ -113,16 +113,21 @@ namespace SC.Tests
         }
 
         [Fact]
-        public void A_totals_document_is_sent_and_a_row_whose_sums_disagree_refused()
+        public void A_totals_document_with_a_buy_and_a_conversion_row_is_sent_and_a_row_whose_sums_disagree_refused()
         {
-            Gui.WithMainForm(device(), (main, emulator) => {
+            Gui.WithMainForm(device(eur: true), (main, emulator) => {
                 var screen = Gui.OpenOfType<RegisterTotalsControl>();
                 screen.operations.Add(new RegisterTotalsOperation(OperationType.Купівля) { CurrencyCode = 840, Rate = 41.5m, SumF = 100, SumN = 4100 });
+                screen.operations.Add(new RegisterTotalsOperation(OperationType.Купівля) { CurrencyCode = 840, Rate = 0.9145m, SumF = 10, SumN = 9.15m });
+                screen.grid.Rows[1].Cells["OperationType"].Value = OperationType.Convertion;
+                Gui.WaitFor(() => screen.operations[1] is RegisterTotalsOperationEx);
+                screen.operations[1].CurrencyCode2 = 978;
+                screen.operations[1].Fee = 0.5m;
                 Assert.Throws<InvalidOperationException>(() => screen.OnOK());
                 screen.operations[0].SumN = 4150;
                 screen.OnOK();
                 Assert.Equal(1, emulator.Device.TotalsDocuments);
-                Assert.Contains("ПІДСУМКИ ОБМІНУ: 1", emulator.Device.Paper);
+                Assert.Contains("ПІДСУМКИ ОБМІНУ: 2", emulator.Device.Paper);
             });
         }
     }

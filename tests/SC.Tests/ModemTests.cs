@@ -53,12 +53,27 @@ namespace SC.Tests
         }
 
         [Fact]
-        public void Server_check_reports_success()
+        public void Server_check_fails_while_nothing_listens_at_the_statistics_server_and_passes_once_one_does()
         {
-            Gui.WithMainForm(new Device("modem"), (main, emulator) => {
-                using (var answers = new DialogAnswers()) {
-                    main.Field<EkkrCmdToolStripMenuItem>("проверкаСвязиССерверомСтатистикиToolStripMenuItem").PerformClick();
-                    Assert.Equal("Проверка связи с сервером статистики пройдена успешно", answers.Texts.Single());
+            var server = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            server.Start();
+            var port = ((System.Net.IPEndPoint)server.LocalEndpoint).Port;
+            server.Stop();
+            var device = new Device("modem");
+            BitConverter.GetBytes((ushort)port).CopyTo(device.ModemBlock, 62);
+            Gui.WithMainForm(device, (main, emulator) => {
+                var check = main.Field<EkkrCmdToolStripMenuItem>("проверкаСвязиССерверомСтатистикиToolStripMenuItem");
+                var e = Assert.Throws<BadMDMDAnswerException>(() => check.PerformClick());
+                Assert.Equal("Ошибка выполнения операции 'Проверка связи с сервером статистики'", e.Message);
+                server = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, port);
+                server.Start();
+                try {
+                    using (var answers = new DialogAnswers()) {
+                        check.PerformClick();
+                        Assert.Equal("Проверка связи с сервером статистики пройдена успешно", answers.Texts.Single());
+                    }
+                } finally {
+                    server.Stop();
                 }
             });
         }

@@ -23,7 +23,7 @@ namespace SC.Tests
         }
 
         [Fact]
-        public void A_payee_added_is_read_back_and_one_removed_is_gone()
+        public void A_payee_added_is_read_back_one_renamed_in_the_grid_is_sent_and_one_removed_is_gone()
         {
             var device = new Device("ptks");
             device.Payees[7] = new[] { "ВОДОКАНАЛ", "12345678", "300001", "БАНК", "UA00", "" };
@@ -39,9 +39,11 @@ namespace SC.Tests
                 var again = Gui.OpenOfType<PTKCDatabaseControl>();
                 Gui.WaitFor(() => again.получатели.Count == 2);
                 Assert.Equal("ГАЗ", again.получатели[1].Наименование_получателя);
+                again.grid.Rows[1].Cells["Наименование_получателя"].Value = "ГАЗ-2";
                 again.removed.Add(again.получатели[0]);
                 again.OnOK();
                 Assert.Equal(new[] { 9 }, emulator.Device.Payees.Keys);
+                Assert.Equal("ГАЗ-2", emulator.Device.Payees[9][0]);
             });
         }
 

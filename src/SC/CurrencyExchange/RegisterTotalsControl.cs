@@ -8,7 +8,8 @@ namespace SC.CurrencyExchange
 {
     /// <summary>
     /// "Документ подведения итогов по валюте": rows of RegisterTotalsOperation sent between RESB
-    /// and RESE, each with its ToCommand(); a row whose sums don't match its rate is refused.
+    /// and RESE, each with its ToCommand(); a row whose sums don't match its rate is refused. A row
+    /// whose kind is set to Convertion becomes a RegisterTotalsOperationEx with the same values.
     /// </summary>
     public class RegisterTotalsControl : EntitledUserControl
     {
@@ -25,6 +26,13 @@ namespace SC.CurrencyExchange
                     operations.RemoveAt(grid.CurrentRow.Index);
             }));
             grid.DataSource = operations;
+            grid.CellValueChanged += (o, e) => {
+                var op = e.RowIndex >= 0 ? operations[e.RowIndex] : null;
+                if (op != null && op.OperationType == OperationType.Convertion && !(op is RegisterTotalsOperationEx))
+                    this.BeginInvokeAction(() => operations[operations.IndexOf(op)] = new RegisterTotalsOperationEx {
+                        CurrencyCode = op.CurrencyCode, Rate = op.Rate, DateTime = op.DateTime, Count = op.Count, SumF = op.SumF, SumN = op.SumN,
+                    });
+            };
         }
 
         [Operation("Документ подведения итогов по валюте")]

@@ -24,6 +24,9 @@ namespace SC.CurrencyExchange
         /// </summary>
         public virtual int? CurrencyCode2 { get { return null; } set { } }
 
+        /// <summary>Like CurrencyCode2: always 0 in the base class.</summary>
+        public virtual decimal Fee { get { return 0; } set { } }
+
         public decimal? Rate { get; set; }
 
         public DateTime DateTime { get; set; }
@@ -62,7 +65,7 @@ namespace SC.CurrencyExchange
         {
         }
 
-        public decimal Fee { get; set; }
+        public override decimal Fee { get; set; }
 
         internal override string ToCommand()
         {

@@ -34,6 +34,8 @@ namespace SC.CurrencyExchange
             bindingSource1.DataSource = rates;
             dataGridView1.AllowUserToAddRows = false;
             dataGridView1.AllowUserToDeleteRows = false;    
+            if (Mono.Detected)
+                Mono.Костыли.Применить(Column1);
 
             foreach (DataGridViewColumn col in dataGridView1.Columns)
             {

@@ -35,6 +35,11 @@ namespace SC.ПТКС
                     && (e.ListChangedType == System.ComponentModel.ListChangedType.ItemChanged || e.ListChangedType == System.ComponentModel.ListChangedType.ItemAdded))
                     получатели[e.NewIndex].Программировать = true;
             };
+            // A cell edit reaches no ListChanged: Получатель does not tell of its changes.
+            grid.CellValueChanged += (o, e) => {
+                if (loaded && e.RowIndex >= 0)
+                    получатели[e.RowIndex].Программировать = true;
+            };
         }
 
         protected override void OnПолучателиЗагружены()
