@@ -42,6 +42,7 @@ namespace SC
 				kindDataGridViewTextBoxColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
 				programmedDataGridViewTextBoxColumn.Width = 100;
 				programmedDataGridViewTextBoxColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+				Mono.Костыли.Применить(kindDataGridViewTextBoxColumn);
 			}
 		}
         /// <summary>
@@ -74,7 +75,9 @@ namespace SC
 		[Operation("Загрузка конфигурации налогообложения")]
 		void load_taxes()
 		{
-			var taxes = FR.TaxesConfig.ToList();
+			// Copies: the grid edits them, and the register's own list changes only when OK has
+			// written them.
+			var taxes = FR.TaxesConfig.Select(t => Clone.Instance(t)).ToList();
 
 			taxBindingSource.DataSource = taxes;
 
@@ -306,7 +309,8 @@ namespace SC
 		}
 
         /// <summary>
-        /// Фикс для Mono - при втором вводе эта функция перезапускается. Выглядит как сбой парсинга. На значении комбобокса от этого не сказывается.
+        /// Only logs. Under Mono the kind column's cells turn the chosen text back into its kind
+        /// themselves (Mono.Костыли).
         /// </summary>
 		private void dataGridView1_CellParsing(object sender, DataGridViewCellParsingEventArgs e)
 		{

@@ -51,6 +51,37 @@ namespace SC.Tests
         }
 
         [Fact]
+        public void Taxes_Cancel_leaves_the_register_s_values_and_a_kind_chosen_in_its_column_is_sent()
+        {
+            var device = new Device();
+            device.Taxes['Б'] = new Device.TaxScheme { Kind = 2, Value = 625000000, Name = "ПДВ 6.25", Programmed = device.Now.Date };
+            Gui.WithMainForm(device, (main, emulator) => {
+                var taxes = Gui.Open<TaxesForm>("taxes");
+                var source = taxes.Field<BindingSource>("taxBindingSource");
+                Gui.WaitFor(() => source.Count == 2);
+                ((Tax)source[1]).Percent = 9;
+                taxes.FindForm().Close();
+
+                var again = Gui.Open<TaxesForm>("taxes");
+                source = again.Field<BindingSource>("taxBindingSource");
+                Gui.WaitFor(() => source.Count == 2);
+                Assert.Equal(6.25m, ((Tax)source[1]).Percent);
+
+                var grid = again.Field<DataGridView>("dataGridView1");
+                grid.CurrentCell = grid.Rows[1].Cells[again.Field<DataGridViewComboBoxColumn>("kindDataGridViewTextBoxColumn").Index];
+                grid.BeginEdit(true);
+                var combo = (ComboBox)grid.EditingControl;
+                Assert.Equal("Наложеный с вычитанием", combo.Text);
+                combo.SelectedValue = TaxKind.НаложеныйДоб;
+                grid.EndEdit();
+                again.OnOK();
+                Assert.Equal(1, emulator.Device.Taxes['Б'].Kind);
+                Assert.Equal(625000000, emulator.Device.Taxes['Б'].Value);
+                Assert.Equal(TaxKind.НаложеныйДоб, main.FR.TaxesConfig.Single(t => t.Letter == TaxLetter.Б).Kind);
+            });
+        }
+
+        [Fact]
         public void Clock_shows_the_device_time_and_sets_a_typed_or_the_PC_time()
         {
             Gui.WithMainForm(new Device(), (main, emulator) => {
@@ -81,15 +112,19 @@ namespace SC.Tests
                 var lines = (Array)form.Field<object>("list");
                 lines.GetValue(0).GetType().GetProperty("Value").SetValue(lines.GetValue(0), "ТОВ Тест");
                 lines.GetValue(1).GetType().GetProperty("Value").SetValue(lines.GetValue(1), "вул. Тестова, 1");
+                lines.GetValue(2).GetType().GetProperty("Value").SetValue(lines.GetValue(2), "Київ");
                 form.Field<CheckBox>("checkBoxSaveText").Checked = true;
                 form.OnOK();
                 Assert.Equal("1234567890", emulator.Device.FiscalNumber);
-                Assert.Equal(new[] { "ТОВ Тест", "вул. Тестова, 1" }, emulator.Device.Address);
+                Assert.Equal(new[] { "ТОВ Тест", "вул. Тестова, 1", "Київ" }, emulator.Device.Address);
                 main.FR.Reload();
                 Assert.Contains("Фискальный номер: 1234567890", Gui.TreeText(main));
 
+                emulator.Device.Address.Clear();
                 var again = Gui.Open<Регистрация>("Регистрация");
                 Assert.Equal("123456789012", again.Field<TextBox>("textBox3").Text);
+                again.OnOK();
+                Assert.Equal(new[] { "ТОВ Тест", "вул. Тестова, 1", "Київ" }, emulator.Device.Address);
             });
         }
 

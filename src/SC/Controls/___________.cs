@@ -425,7 +425,11 @@ namespace SC.Controls
 					for (int i = 0; i < Math.Min(list.Length, lines.Length); i++)
 						list[i].Value = lines[i];
 					// Setting the same array again would not refresh the grid, so it is detached
-					// first (with null: Mono's grid cannot bind to a Type).
+					// first (with null: Mono's grid cannot bind to a Type). Under Mono the first
+					// cell is already being edited, and detaching would write its empty editor
+					// over the first line.
+					if (Mono.Detected)
+						dataGridView1.CancelEdit();
 					dataGridView1.DataSource = null;
 					dataGridView1.DataSource = list;
 				}
