@@ -136,8 +136,9 @@ namespace EkkrEmulator
                 Dispensers[d].Nozzles[n] = new Nozzle { Tank = t, ProductCode = r.Substring(26) };
                 return done(r);
             });
-            // A pour: the tank lets the fuel out and the nozzle counts its sum in the column given.
-            Func<string, int, long, long, Nozzle> pour = (r, column, ml, kopecks) => {
+            // A pour: the tank lets the fuel out and the nozzle counts its sum, returned, in the
+            // column given.
+            Func<string, int, long, long, long> pour = (r, column, ml, kopecks) => {
                 var nozzle = nozzle_at(r);
                 if (nozzle == null)
                     throw new DeviceError("SOFTACTIVE");
@@ -152,7 +153,7 @@ namespace EkkrEmulator
                     throw new DeviceError("SOFTPARAM");
                 tank.LetOut += ml;
                 nozzle.Sums[column] += kopecks;
-                return nozzle;
+                return kopecks;
             };
             Add("THPR", r => {
                 if (r.Length != 4 + 10 + 4 + 9)
@@ -169,11 +170,13 @@ namespace EkkrEmulator
                 long ml, kopecks;
                 if (r.Length != 4 + 4 + 9 + 10 || !long.TryParse(r.Substring(8, 9), out ml) || !long.TryParse(r.Substring(17), out kopecks))
                     throw new DeviceError("SOFTPARAM");
-                pour(r, 0, ml, kopecks);
+                kopecks = pour(r, 0, ml, kopecks);
+                Cash += kopecks;
+                DayTotal += kopecks;
                 OpenShift();
                 Receipts++;
                 QueuedChecks++;
-                return print("ЧЕК N" + Receipts, "ПАЛИВО", "СУМА " + (kopecks == 0 ? "" : (kopecks / 100m).ToString("0.00", CultureInfo.InvariantCulture)));
+                return print("ЧЕК N" + Receipts, "ПАЛИВО", "СУМА " + (kopecks / 100m).ToString("0.00", CultureInfo.InvariantCulture));
             });
             Add("TTRD", r => {
                 var t = in_range(r, 4, 2, MaxTanks);

@@ -45,7 +45,8 @@ namespace EkkrEmulator
                 Receipts++;
                 QueuedChecks++;
                 DayTotal += sales - returns;
-                Cash += fields[5] - (sales < returns ? returns - sales : 0);
+                // The change goes back from the drawer; a refund is paid out of it.
+                Cash += fields[5] - (paid - (sales - returns));
                 ReceiptOpen = false;
                 journal_receipt(ReceiptItems, sales - returns);
                 var lines = new List<string> { "ЧЕК N" + Receipts };

@@ -112,6 +112,7 @@ namespace SC.Tests
                 release.OnOK();
                 Assert.Equal(1, emulator.Device.Receipts);
                 Assert.Equal(10000, emulator.Device.Dispensers[1].Nozzles[1].Sums[0]);
+                Assert.Equal(10000, emulator.Device.Cash);
 
                 main.Field<SC.Internals.EkkrCmdToolStripMenuItem>("необнуляемыеСчётчикиТРКToolStripMenuItem").PerformClick();
                 Assert.Contains("РЕЗЕРВУАР 1 ВІДПУЩЕНО 12.000 ПРИЙНЯТО 0.000", emulator.Device.Paper);
@@ -120,6 +121,38 @@ namespace SC.Tests
                 using (new DialogAnswers(System.Windows.Forms.DialogResult.OK))
                     main.RunHandler("прерываниеВсехТранзакцийToolStripMenuItem_Click");
                 Assert.False(emulator.Device.Dispensers[1].Nozzles[1].OpenOrder);
+            });
+        }
+
+        [Fact]
+        public void The_register_s_station_is_read_a_dispenser_added_and_a_tank_s_tax_typed_then_saved_and_written_back()
+        {
+            Gui.WithMainForm(station(), (main, emulator) => {
+                var screen = Gui.Open<FuellingStationConfig>("FuellingStationConfig");
+                Assert.Equal("А-95", screen.products.Single().ShortName);
+                Assert.Equal('А', screen.tanks.Single().Tax1.Value.Letter);
+                var first = screen.dispensers.Single();
+                Assert.Equal(1, first.Address);
+                Assert.Equal(1, screen.nozzles[first].Single().TankNumber);
+
+                var second = screen.dispensers.AddNew();
+                Assert.Equal(2, second.Number);
+                screen.nozzles[second].Add(new NozzleConfig { Number = 1, TankNumber = 1 });
+                var tabs = screen.Controls.OfType<System.Windows.Forms.TabControl>().Single();
+                tabs.SelectedIndex = 1;
+                Gui.TypeInto(tabs.TabPages[1].Controls.OfType<System.Windows.Forms.DataGridView>().Single(), 0, "Tax1", "Б");
+                var file = Path.GetTempFileName();
+                screen.Save(file);
+                screen.Open(file);
+                Assert.Equal('Б', screen.tanks.Single().Tax1.Value.Letter);
+                Assert.Equal(new[] { 1, 2 }, screen.dispensers.Select(d => d.Number));
+
+                screen.OnOK();
+                Assert.Equal("Б", emulator.Device.Tanks[1].Taxes);
+                Assert.Equal(new[] { 1, 2 }, emulator.Device.Dispensers.Keys);
+                Assert.StartsWith("0001", emulator.Device.Dispensers[1].Settings);
+                var again = Gui.Open<FuellingStationConfig>("FuellingStationConfig");
+                Assert.Equal(1, again.nozzles[again.dispensers[1]].Single().TankNumber);
             });
         }
 

@@ -128,6 +128,15 @@ namespace SC.Tests
             post.Invoke(null, new object[] { m.HWnd, Enum.ToObject(post.GetParameters()[1].ParameterType, m.Msg), m.WParam, m.LParam });
         }
 
+        /// <summary>Types text into a grid's cell as a user does: the cell's editor takes it and commits.</summary>
+        public static void TypeInto(DataGridView grid, int row, string column, string text)
+        {
+            grid.CurrentCell = grid.Rows[row].Cells[column];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+        }
+
         /// <summary>Lets the GUI thread handle what is posted to it until done() holds.</summary>
         public static void WaitFor(Func<bool> done, int seconds = 10)
         {

@@ -10,17 +10,26 @@ namespace SC.Tests
     public class ReceiptTests
     {
         [Fact]
-        public void A_receipt_with_a_weighed_item_and_a_discount_is_paid_in_cash()
+        public void A_receipt_with_a_weighed_item_a_typed_discount_and_surcharge_is_paid_in_cash_with_change()
         {
             Gui.WithMainForm(new Device(), (main, emulator) => {
+                var requests = new System.Collections.Generic.List<string>();
+                emulator.Log = (request, reply) => requests.Add(request);
                 var check = Gui.Open<CustomCheck>("CustomCheck");
                 check.items.Add(new CheckItem { Наименование = "Сир", Цена = 200, Количество = 0.25m, Весовой = true, Налог1 = TaxLetter.А });
-                check.items.Add(new CheckItem { Наименование = "Хліб", Цена = 20, Количество = 2, Скидка = new СкидкаНадбавка { Сумма = -5, Текст = "знижка" } });
+                check.items.Add(new CheckItem { Наименование = "Булка", Цена = 20, Количество = 2 });
+                check.items.Add(new CheckItem { Наименование = "Пакет", Цена = 1 });
+                Gui.TypeInto(check.grid, 1, "Скидка", "-2.40");
+                Gui.TypeInto(check.grid, 2, "Скидка", "0.50");
+                Assert.Equal("-2.40", check.grid.Rows[1].Cells["Скидка"].FormattedValue);
+                check.наличные.Value = 200;
                 check.OnOK();
+                Assert.Contains(requests, r => r.StartsWith("FISCБулка") && r.EndsWith("-СКИДКА       000000240"));
+                Assert.Contains(requests, r => r.StartsWith("FISCПакет") && r.EndsWith("+НАДБАВКА     000000050"));
                 Assert.Equal(1, emulator.Device.Receipts);
-                Assert.Equal(8500, emulator.Device.DayTotal);
-                Assert.Equal(8500, emulator.Device.Cash);
-                Assert.Contains("СУМА 85.00", emulator.Device.Paper);
+                Assert.Equal(8910, emulator.Device.DayTotal);
+                Assert.Equal(8910, emulator.Device.Cash);
+                Assert.Contains("СУМА 89.10", emulator.Device.Paper);
             });
         }
 

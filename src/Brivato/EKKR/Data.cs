@@ -1,10 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
 using System.Runtime.Serialization;
 
 namespace Brivato.EKKR.Data
 {
     /// <summary>A tax letter of a fuel product.</summary>
     [DataContract(Namespace = "http://vendor.example/petrol")]
+    [TypeConverter(typeof(TaxLetterConverter))]
     public struct Tax
     {
         [DataMember] public char Letter { get; private set; }
@@ -12,6 +16,23 @@ namespace Brivato.EKKR.Data
         public Tax(char letter) : this() { Letter = letter; }
 
         public override string ToString() { return Letter.ToString(); }
+    }
+
+    /// <summary>A tax typed as its letter, as a tank's grid takes it.</summary>
+    class TaxLetterConverter : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            var text = (value as string)?.Trim();
+            if (text == null)
+                return base.ConvertFrom(context, culture, value);
+            return text == "" ? (object)null : new Tax(text[0]);
+        }
     }
 
     /// <summary>The protocol a dispenser speaks, sent as one character.</summary>

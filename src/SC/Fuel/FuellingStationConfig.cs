@@ -7,16 +7,17 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Brivato.EKKR;
+using Brivato.EKKR.Data;
 
 namespace SC.Fuel
 {
     /// <summary>
-    /// "Конфигурация АЗС...": a station file (StationConfig, DataContract XML) opened, edited in
-    /// grids and saved; OK writes it to the register through StationConfigWriter, whose collected
-    /// errors are shown.
+    /// "Конфигурация АЗС...": the register's station read when the screen opens, or a station file
+    /// (StationConfig, DataContract XML) opened, edited in grids and saved; OK writes it to the
+    /// register through StationConfigWriter, whose collected errors are shown.
     /// </summary>
     [FormName("FuellingStationConfig")]
-    public class FuellingStationConfig : EntitledUserControl
+    public class FuellingStationConfig : EntitledUserControl, IPreinit
     {
         static readonly DataContractSerializer serializer = new DataContractSerializer(typeof(StationConfig));
         internal readonly BindingList<ProductConfig> products = new BindingList<ProductConfig>();
@@ -41,6 +42,13 @@ namespace SC.Fuel
                 if (list != null && nozzles_grid.CurrentRow != null)
                     list.RemoveAt(nozzles_grid.CurrentRow.Index);
             }));
+            // A dispenser added here takes the lowest free number and the first protocol and rate;
+            // its address, channel and options come only from the register or a file.
+            dispensers.AddingNew += (o, e) => e.NewObject = new DispenserConfig {
+                Number = Enumerable.Range(1, int.MaxValue).First(n => dispensers.All(d => d.Number != n)),
+                Protocol = DispenserProtocol.Протокол_1,
+                Rate = DispenserRate.Baud4800,
+            };
             dispensers.ListChanged += (o, e) => {
                 foreach (var d in dispensers.Where(d => !nozzles.ContainsKey(d)))
                     nozzles[d] = new BindingList<NozzleConfig>();
@@ -83,9 +91,49 @@ namespace SC.Fuel
 
         internal void Open(string file)
         {
-            StationConfig config;
             using (var stream = File.OpenRead(file))
-                config = (StationConfig)serializer.ReadObject(stream);
+                show((StationConfig)serializer.ReadObject(stream));
+        }
+
+        void IPreinit.Preinit()
+        {
+            StationConfig config = null;
+            BackgroundOperation.Run("Чтение конфигурации АЗС", () => config = read(FR.Connection));
+            show(config);
+        }
+
+        /// <summary>
+        /// The register's station: its products (CVPM, an empty name for none), tanks (CREZ,
+        /// SOFTACTIVE for none) and configured dispensers (TRST, CTRP) with their nozzles (CKRP,
+        /// tank 0 for none).
+        /// </summary>
+        static StationConfig read(Connection c)
+        {
+            var products = Enumerable.Range(1, StationConfig.MaxProducts)
+                .Select(n => new ProductConfig { Number = n, ShortName = c.GetValue<CVPM>(n).ShortName })
+                .Where(p => p.ShortName != "").ToList();
+            var tanks = new List<TankConfig>();
+            for (var n = 1; n <= StationConfig.MaxTanks; n++)
+                try {
+                    tanks.Add(new TankConfig(c.GetValue<CREZ>(n)));
+                } catch (EkkrOperationErrorException e) when (e.Response != null && e.Response.ContainsMessage("SOFTACTIVE")) {
+                }
+            var status = c.GetDispensersStatus();
+            var dispensers = Enumerable.Range(1, status.Length)
+                .Where(d => !status[d - 1].HasFlag(DispenserStatusByte.NotConfigured))
+                .Select(d => new DispenserConfig(c.GetValue<CTRP>(d), Enumerable.Range(1, StationConfig.MaxNozzles)
+                    .Select(n => new NozzleConfig { Number = n, TankNumber = c.GetValue<CKRP>(d, n).TankNumber })
+                    .Where(n => n.TankNumber != 0).ToList()))
+                .ToList();
+            return new StationConfig {
+                Products = new IndexedCollection<ProductConfig>(products),
+                Tanks = new IndexedCollection<TankConfig>(tanks),
+                Dispensers = new IndexedCollection<DispenserConfig>(dispensers)
+            };
+        }
+
+        void show(StationConfig config)
+        {
             products.Clear();
             tanks.Clear();
             dispensers.Clear();
