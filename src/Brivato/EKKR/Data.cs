@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
@@ -19,19 +18,11 @@ namespace Brivato.EKKR.Data
     }
 
     /// <summary>A tax typed as its letter, as a tank's grid takes it.</summary>
-    class TaxLetterConverter : TypeConverter
+    class TaxLetterConverter : Helpers.TextConverter
     {
-        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        protected override object Parse(string text, CultureInfo culture)
         {
-            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
-        }
-
-        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
-        {
-            var text = (value as string)?.Trim();
-            if (text == null)
-                return base.ConvertFrom(context, culture, value);
-            return text == "" ? (object)null : new Tax(text[0]);
+            return new Tax(text[0]);
         }
     }
 
