@@ -798,7 +798,8 @@ namespace SC
       // it once with force.
       // Under Mono no window is active for a while after a modal one closes, and Activated does
       // not follow.
-      if (Form.ActiveForm == this || force || (Mono.Detected && Form.ActiveForm == null))
+      var active = Form.ActiveForm;
+      if (active == this || force || (Mono.Detected && active == null))
       {
         refresh_ekkr_state_scheduled = false;
         BackgroundOperation.Run(FR.Reload);

@@ -133,6 +133,24 @@ namespace SC
                 }
             }
 
+            /// <summary>
+            /// Mono's grid takes a bound list's properties from its first item's type, so a first row
+            /// of a derived type moves the columns onto its properties and the other rows fail. This
+            /// list names the properties of T whatever its items are.
+            /// </summary>
+            public class TypedBindingList<T> : BindingList<T>, ITypedList
+            {
+                public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
+                {
+                    return TypeDescriptor.GetProperties(typeof(T));
+                }
+
+                public string GetListName(PropertyDescriptor[] listAccessors)
+                {
+                    return typeof(T).Name;
+                }
+            }
+
             public static void Применить(Control control, string formName)
             {
             }

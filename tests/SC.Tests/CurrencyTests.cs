@@ -113,21 +113,25 @@ namespace SC.Tests
         }
 
         [Fact]
-        public void A_totals_document_with_a_buy_and_a_conversion_row_is_sent_and_a_row_whose_sums_disagree_refused()
+        public void A_totals_document_with_a_conversion_row_first_and_a_buy_row_is_sent_and_a_row_whose_sums_disagree_refused()
         {
             Gui.WithMainForm(device(eur: true), (main, emulator) => {
                 var screen = Gui.OpenOfType<RegisterTotalsControl>();
+                screen.operations.Add(new RegisterTotalsOperation(OperationType.Купівля));
+                screen.grid.Rows[0].Cells["OperationType"].Value = OperationType.Convertion;
+                Gui.WaitFor(() => screen.operations[0] is RegisterTotalsOperationEx);
+                var typed = new[] { "CurrencyCode", "840", "CurrencyCode2", "978", "Fee", "0.5", "Rate", "0.9145", "SumF", "10", "SumN", "9.15" };
+                for (var i = 0; i < typed.Length; i += 2)
+                    Gui.TypeInto(screen.grid, 0, typed[i], typed[i + 1]);
                 screen.operations.Add(new RegisterTotalsOperation(OperationType.Купівля) { CurrencyCode = 840, Rate = 41.5m, SumF = 100, SumN = 4100 });
-                screen.operations.Add(new RegisterTotalsOperation(OperationType.Купівля) { CurrencyCode = 840, Rate = 0.9145m, SumF = 10, SumN = 9.15m });
-                screen.grid.Rows[1].Cells["OperationType"].Value = OperationType.Convertion;
-                Gui.WaitFor(() => screen.operations[1] is RegisterTotalsOperationEx);
-                screen.operations[1].CurrencyCode2 = 978;
-                screen.operations[1].Fee = 0.5m;
                 Assert.Throws<InvalidOperationException>(() => screen.OnOK());
-                screen.operations[0].SumN = 4150;
+                Gui.TypeInto(screen.grid, 1, "SumN", "4150");
+                var requests = new System.Collections.Generic.List<string>();
+                emulator.Log = (request, reply) => { if (request.StartsWith("RES")) requests.Add(request); };
                 screen.OnOK();
+                Assert.Matches(@"^RESB RESP6840000091450000\d{12}0001978000000100000000009150000000050 RESP1840004150000000\d{12}000100000100000000415000 RESE$",
+                    string.Join(" ", requests));
                 Assert.Equal(1, emulator.Device.TotalsDocuments);
-                Assert.Contains("ПІДСУМКИ ОБМІНУ: 2", emulator.Device.Paper);
             });
         }
     }

@@ -13,7 +13,7 @@ namespace SC.CurrencyExchange
     /// </summary>
     public class RegisterTotalsControl : EntitledUserControl
     {
-        internal readonly BindingList<RegisterTotalsOperation> operations = new BindingList<RegisterTotalsOperation> { AllowNew = true };
+        internal readonly BindingList<RegisterTotalsOperation> operations = new Mono.Костыли.TypedBindingList<RegisterTotalsOperation> { AllowNew = true };
         internal readonly DataGridView grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false };
 
         public RegisterTotalsControl()
