@@ -56,7 +56,7 @@ namespace EkkrEmulator
             });
             Add("CKRP", r => {
                 var nozzle = nozzle_at(r);
-                return new[] { "CKRP" + (nozzle == null ? 0 : nozzle.Tank).ToString("D2") };
+                return new[] { "CKRP" + (nozzle == null ? 0 : nozzle.Tank).ToString("D2") + (nozzle == null ? "00" : nozzle.ProductCode).PadLeft(18) };
             });
             Add("CREZ", r => {
                 var t = in_range(r, 4, 2, MaxTanks);
@@ -69,7 +69,9 @@ namespace EkkrEmulator
             Add("CVPM", r => {
                 var p = in_range(r, 4, 1, MaxProducts, NumberStyles.HexNumber);
                 Product product;
-                return new[] { "CVPM" + (Products.TryGetValue(p, out product) ? product.ShortName : "").PadRight(5) };
+                if (!Products.TryGetValue(p, out product))
+                    product = new Product { ShortName = "", FullName = "", Unit = "" };
+                return new[] { "CVPM" + product.ShortName.PadRight(5) + product.FullName.PadRight(43) + product.FracDigits + product.Unit.PadRight(5) };
             });
             Add("CTRK", r => {
                 var d = in_range(r, 4, 2, MaxDispensers);

@@ -81,7 +81,7 @@ namespace SC.Tests
             d.Products[1] = new Device.Product { ShortName = "А-95", FullName = "Бензин", Unit = "л", FracDigits = 2 };
             d.Tanks[1] = new Device.Tank { Product = 1, Taxes = "А", Price = 5000 };
             d.Dispensers[1] = new Device.Dispenser { Settings = "0001100100000000000" };
-            d.Dispensers[1].Nozzles[1] = new Device.Nozzle { Tank = 1, ProductCode = "00" };
+            d.Dispensers[1].Nozzles[1] = new Device.Nozzle { Tank = 1, ProductCode = "09" };
             return d;
         }
 
@@ -129,11 +129,12 @@ namespace SC.Tests
         {
             Gui.WithMainForm(station(), (main, emulator) => {
                 var screen = Gui.Open<FuellingStationConfig>("FuellingStationConfig");
-                Assert.Equal("А-95", screen.products.Single().ShortName);
+                var product = screen.products.Single();
+                Assert.Equal(new object[] { "А-95", "Бензин", "л", 2 }, new object[] { product.ShortName, product.FullName, product.UnitName, product.FracDigits });
                 Assert.Equal('А', screen.tanks.Single().Tax1.Value.Letter);
                 var first = screen.dispensers.Single();
                 Assert.Equal(1, first.Address);
-                Assert.Equal(1, screen.nozzles[first].Single().TankNumber);
+                Assert.Equal(9, screen.nozzles[first].Single().ProductCode);
 
                 var second = screen.dispensers.AddNew();
                 Assert.Equal(2, second.Number);
@@ -151,8 +152,10 @@ namespace SC.Tests
                 Assert.Equal("Б", emulator.Device.Tanks[1].Taxes);
                 Assert.Equal(new[] { 1, 2 }, emulator.Device.Dispensers.Keys);
                 Assert.StartsWith("0001", emulator.Device.Dispensers[1].Settings);
+                Assert.Equal("09", emulator.Device.Dispensers[1].Nozzles[1].ProductCode);
                 var again = Gui.Open<FuellingStationConfig>("FuellingStationConfig");
                 Assert.Equal(1, again.nozzles[again.dispensers[1]].Single().TankNumber);
+                Assert.Null(again.nozzles[again.dispensers[1]].Single().ProductCode);
             });
         }
 

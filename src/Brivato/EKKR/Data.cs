@@ -88,6 +88,8 @@ namespace Brivato.EKKR.Data
     public interface CKRP
     {
         [Field(1, 2)] int TankNumber { get; }
+        /// <summary>0 where ASRE wrote no code (its zeros).</summary>
+        [UnusedField(2, 16), Field(3, 2)] int ProductCode { get; }
     }
 
     /// <summary>A tank: its product, price, taxes and the fuel let out and taken in (litres, 3 decimals).</summary>
@@ -107,6 +109,9 @@ namespace Brivato.EKKR.Data
     public interface CVPM
     {
         [Field(1, 5, Trim = true)] string ShortName { get; }
+        [Field(2, 43, Trim = true)] string FullName { get; }
+        [Field(3, 1)] int FracDigits { get; }
+        [Field(4, 5, Trim = true)] string UnitName { get; }
     }
 
     /// <summary>The sums paid at a nozzle since the last report, by kind of payment.</summary>

@@ -105,13 +105,15 @@ namespace SC.Fuel
         /// <summary>
         /// The register's station: its products (CVPM, an empty name for none), tanks (CREZ,
         /// SOFTACTIVE for none) and configured dispensers (TRST, CTRP) with their nozzles (CKRP,
-        /// tank 0 for none).
+        /// tank 0 for none, code 0 for no product code).
         /// </summary>
         static StationConfig read(Connection c)
         {
             var products = Enumerable.Range(1, StationConfig.MaxProducts)
-                .Select(n => new ProductConfig { Number = n, ShortName = c.GetValue<CVPM>(n).ShortName })
-                .Where(p => p.ShortName != "").ToList();
+                .Select(n => new { Number = n, Product = c.GetValue<CVPM>(n) })
+                .Where(p => p.Product.ShortName != "")
+                .Select(p => new ProductConfig { Number = p.Number, ShortName = p.Product.ShortName, FullName = p.Product.FullName,
+                    FracDigits = p.Product.FracDigits, UnitName = p.Product.UnitName }).ToList();
             var tanks = new List<TankConfig>();
             for (var n = 1; n <= StationConfig.MaxTanks; n++)
                 try {
@@ -122,8 +124,10 @@ namespace SC.Fuel
             var dispensers = Enumerable.Range(1, status.Length)
                 .Where(d => !status[d - 1].HasFlag(DispenserStatusByte.NotConfigured))
                 .Select(d => new DispenserConfig(c.GetValue<CTRP>(d), Enumerable.Range(1, StationConfig.MaxNozzles)
-                    .Select(n => new NozzleConfig { Number = n, TankNumber = c.GetValue<CKRP>(d, n).TankNumber })
-                    .Where(n => n.TankNumber != 0).ToList()))
+                    .Select(n => new { Number = n, Nozzle = c.GetValue<CKRP>(d, n) })
+                    .Where(n => n.Nozzle.TankNumber != 0)
+                    .Select(n => new NozzleConfig { Number = n.Number, TankNumber = n.Nozzle.TankNumber,
+                        ProductCode = n.Nozzle.ProductCode == 0 ? (int?)null : n.Nozzle.ProductCode }).ToList()))
                 .ToList();
             return new StationConfig {
                 Products = new IndexedCollection<ProductConfig>(products),
