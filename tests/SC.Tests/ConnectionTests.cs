@@ -88,6 +88,9 @@ namespace SC.Tests
 
             var empty = new ScriptedConnection(frame("READY"), frame("WAIT"));
             Assert.Throws<EkkrOperationErrorException>(() => empty.Command("SYNC"));
+
+            var closed = new ScriptedConnection(frame("WAIT"));
+            Assert.Throws<EkkrConnectionLostException>(() => closed.Command("SYNC"));
         }
     }
 }

@@ -291,6 +291,9 @@ namespace Brivato.EKKR {
                 // Blocks up to the stream's read timeout, so a silent device ends the command with
                 // a timeout exception.
                 n_read = stm.Read(buf, tail, buf.Length - tail);
+                // No bytes means the stream has ended: the device closed the link.
+                if (n_read == 0)
+                    throw new EkkrConnectionLostException();
                 tail += n_read;
 
                 ArraySegment<byte> msg;

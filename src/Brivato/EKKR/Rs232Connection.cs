@@ -409,15 +409,20 @@ namespace Brivato.EKKR {
         }
 
         private void receive_softblock(bool crc) {
-            // Recovery reads use a 1 s timeout. It stays in force for later commands too.
+            // Recovery reads use a 1 s timeout; the command timeout is restored afterwards.
+            var n = com1.ReadTimeout;
             if (com1.ReadTimeout != 1000) {
                 com1.ReadTimeout = 1000;
             }
-            foreach (var rm in read_response(crc)) {
-                OnReceiveResponse(null, rm);
-                if (rm == ResponseMessage.READY || rm == ResponseMessage.SOFTBLOCK) {
-                    break;
+            try {
+                foreach (var rm in read_response(crc)) {
+                    OnReceiveResponse(null, rm);
+                    if (rm == ResponseMessage.READY || rm == ResponseMessage.SOFTBLOCK) {
+                        break;
+                    }
                 }
+            } finally {
+                com1.ReadTimeout = n;
             }
         }
 

@@ -156,7 +156,8 @@ namespace Brivato.EKKR
 		void проверить_движение_то_резеруарам()
 		{
 			// Tanks are scanned until the register answers SOFTPARAM, which ends the range.
-			// SOFTACTIVE skips a tank. Other errors are swallowed and the scan continues.
+			// SOFTACTIVE skips a tank. Other device errors are swallowed and the scan continues;
+			// an error that carries no reply ends the write.
 			for (var i = 1; i <= 99; i++)
 			{
 				try
@@ -165,7 +166,7 @@ namespace Brivato.EKKR
 					if (k.Отпущено != 0 || k.Принято != 0)
 						throw new InvalidOperationException("Невозможно обновить конфигурацию: есть движение по резервуару №" + i);
 				}
-                catch (EkkrOperationErrorException exception)
+                catch (EkkrOperationErrorException exception) when (exception.Response != null)
                 {
                     if (exception.Response.ContainsMessage("SOFTPARAM"))
                         break;

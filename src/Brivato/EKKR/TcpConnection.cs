@@ -59,10 +59,10 @@ namespace Brivato.EKKR
         protected override void _open_internal(CancellationToken ct)
         {
 
+            // Local client; it is stored in the field only after the connect succeeds, and closed
+            // here when opening fails.
+            var conn = new TcpClient();
             try {
-                // Local client; it is stored in the field only after the connect succeeds.
-                var conn = new TcpClient();
-
                 if (Host == null || Host=="")
                     throw new InvalidOperationException("Не задан адрес ФР ('Host' is unset)");
 
@@ -110,6 +110,7 @@ namespace Brivato.EKKR
                 wait_for_tcp_disconnect(conn.Client);
 
             } catch {
+                conn.Close();
                 _disconnect();
                 throw;
             }

@@ -77,11 +77,15 @@ namespace Brivato.EKKR.DynamicProxy
 			ICustomConverter converter_instance = (ICustomConverter)Activator.CreateInstance(cctype);
 			var restype = converter_instance.ResultType;
 			// If the converter already yields the property type its result is returned as is;
-			// otherwise it goes through BLToolkit conversion.
+			// otherwise a result that is not of the property type is converted to it.
 			if(restype == propertyType)
 				return s => converter_instance.Convert(s);
 			else
-				return s => BLToolkit.Common.ConvertTo<object>.From<object>(converter_instance.Convert(s));
+				return s =>
+					{
+						var o = converter_instance.Convert(s);
+						return propertyType.IsInstanceOfType(o) ? o : System.Convert.ChangeType(o, propertyType);
+					};
 		}
 
 		private static Func<string, object> default_converter(Type type, FieldAttribute attr, PropertyInfo propertyInfo)
@@ -100,6 +104,7 @@ namespace Brivato.EKKR.DynamicProxy
 					return s => s.First();
 				case TypeCode.Boolean:
 				case TypeCode.SByte:
+				case TypeCode.Byte:
 				case TypeCode.Int16:
 				case TypeCode.UInt16:
 				case TypeCode.Int32:
