@@ -29,7 +29,7 @@ namespace Helpers
 			if (!IsCached)
 				return "(not cached)";
 			else
-				return Value.ToString();
+				return Value?.ToString() ?? "(null)";
 		}
 	}
 

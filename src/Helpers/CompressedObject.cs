@@ -218,7 +218,7 @@ namespace Helpers
         /// <returns></returns>
         public override string ToString()
         {
-            return Value.ToString();
+            return Value?.ToString() ?? "(null)";
         }
         /// <summary>
         /// Получает исходные данные в сжатом виде, без десериализации

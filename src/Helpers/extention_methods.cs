@@ -42,12 +42,14 @@ namespace Helpers
 
         /// <summary>
         /// Each enumeration first replays the cache, then keeps pulling from the shared enumerator
-        /// where any earlier enumeration stopped.
+        /// where any earlier enumeration stopped, replaying what other enumerations cached in
+        /// between.
         /// </summary>
         static IEnumerable<T> enumerate_cached<T>(state<T> state)
         {
             // First, return cached values
-            for (var i = 0; i < state.cached_values.Count; i++)
+            var i = 0;
+            for (; i < state.cached_values.Count; i++)
                 yield return state.cached_values[i];
 
             // Then, read from underlying enumerator
@@ -61,8 +63,12 @@ namespace Helpers
                     var v = state.enumerator.Current;
                     // Add it to cache
                     state.cached_values.Add(v);
+                    i++;
                     // Return it
                     yield return v;
+                    // Then the items another enumeration pulled meanwhile
+                    for (; i < state.cached_values.Count; i++)
+                        yield return state.cached_values[i];
                 }
 
                 // If we are here, then all values from underling enumerator

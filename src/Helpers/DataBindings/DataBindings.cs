@@ -57,11 +57,11 @@ namespace Helpers.DataBindings {
                 }
                 catch (Exception ex)
                 {
+                    // Debug.Print runs only in DEBUG builds.
+                    System.Diagnostics.Debug.Print("Ошибка форматирования<{1},{2}>: Форматировалось '{3}', Исключение: {0}", ex, typeof(Tin).Name, typeof(Tout).Name, e.Value);
                     // Any exception from F or the cast shows default(Tout) rather than propagating
                     // out of the Format event.
                     e.Value = default(Tout);
-                    // Debug.Print runs only in DEBUG builds.
-                    System.Diagnostics.Debug.Print("Ошибка форматирования<{1},{2}>: Форматировалось '{3}', Исключение: {0}", ex, typeof(Tin).Name, typeof(Tout).Name, e.Value);
                 }
             };
             return formatter;

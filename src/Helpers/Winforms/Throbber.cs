@@ -23,11 +23,14 @@ namespace Helpers.Winforms
 				float size = 20f;
 				while (size > 8f)
 				{
-					if (TextRenderer.MeasureText(value, new System.Drawing.Font(this.Font.FontFamily, size)).Width < throbber1.Width - throbber1.Padding.Horizontal)
-						break;
+					using (var font = new System.Drawing.Font(this.Font.FontFamily, size))
+						if (TextRenderer.MeasureText(value, font).Width < throbber1.Width - throbber1.Padding.Horizontal)
+							break;
 					size *= 0.98f;
 				}
+				var replaced = throbber1.Font;
 				throbber1.Font = new System.Drawing.Font(this.Font.FontFamily, size);
+				replaced.Dispose();
 				throbber1.Text = value;
 			}
 		}
