@@ -132,7 +132,8 @@ namespace SC {
                 F.toType<IPreinit>().Preinit();
             }
 
-            return F.ShowDialog(window ?? MainForm.Instance);
+            using (F)
+                return F.ShowDialog(window ?? MainForm.Instance);
         }
 
 
@@ -146,13 +147,19 @@ namespace SC {
             // Unlike ShowForm<T>, the form already exists here before the connection check, and
             // configure_form is not called again.
             if (require_FR(F)) {
-                ensure_connected(w);
+                try {
+                    ensure_connected(w);
+                } catch {
+                    F.Dispose();
+                    throw;
+                }
             }
             if (F is IPreinit) {
                 F.toType<IPreinit>().Preinit();
             }
 
-            return F.ShowDialog(w);
+            using (F)
+                return F.ShowDialog(w);
         }
 
         /// <summary>

@@ -103,7 +103,7 @@ namespace SC
       if(opening_cts?.IsCancellationRequested == false)
         throw new InvalidOperationException("Недопустимое состояние объекта");
 
-      var cts = new CancellationTokenSource();
+      var cts = CancellationTokenSource.CreateLinkedTokenSource(ct);
       this.opening_cts = cts;
 
       var num = SerialPort.GetPortNames().ToList();
@@ -111,6 +111,7 @@ namespace SC
       {
         case 0:
           {
+            cts.Cancel();
             throw new InvalidOperationException("В системе отсутствуют СОМ-порты для подключения ЭККА");
           }
         // With a single port there is nothing to race, so it is opened directly and its failure
@@ -128,6 +129,7 @@ namespace SC
             catch
             {
               c.Dispose();
+              cts.Cancel();
               throw;
             }
           }
@@ -186,8 +188,11 @@ namespace SC
                   if(res.PortName != last_used_port)
                     last_used_serial_port = res.PortName;
 
-                  // Stops the remaining probes before the won port is handed over.
+                  // Stops the remaining probes before the won port is handed over; a port that
+                  // another probe still opens is closed.
                   cts.Cancel();
+                  foreach(var other in tasks.Where(a => a != t))
+                    other.ContinueWith(a => a.Result?.Dispose(), TaskContinuationOptions.OnlyOnRanToCompletion);
 
                   var new_conn = new Rs232Connection
                   {

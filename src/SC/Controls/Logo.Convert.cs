@@ -123,6 +123,11 @@ namespace SC.Controls
                 }
 
                 var monochromed = make_monochrome(resized, invert);
+                // The bitmaps made here on the way are freed; the caller's image is left to it.
+                if (resized != image1)
+                    resized.Dispose();
+                if (image != image1)
+                    image.Dispose();
                 return monochromed;
             }
             catch (Exception ex)

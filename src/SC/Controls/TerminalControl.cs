@@ -192,8 +192,16 @@ namespace SC.Controls
 			this.ScrollToBottom();
 		}
 
-		internal void Write(String s, Color color, int size, FontStyle fontStyle) =>
-			write(s, color, new Font(consolas, size, fontStyle));
+		/// <summary>One font per size and style, kept for the text written in it.</summary>
+		readonly Dictionary<Tuple<int, FontStyle>, Font> fonts = new Dictionary<Tuple<int, FontStyle>, Font>();
+
+		internal void Write(String s, Color color, int size, FontStyle fontStyle)
+		{
+			var key = Tuple.Create(size, fontStyle);
+			if (!fonts.TryGetValue(key, out var F))
+				fonts[key] = F = new Font(consolas, size, fontStyle);
+			write(s, color, F);
+		}
 
 		Rectangle recalc_floating_bounds()
 		{

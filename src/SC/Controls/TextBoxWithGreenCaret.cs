@@ -18,7 +18,11 @@ namespace SC.Controls
         static extern bool ShowCaret(IntPtr hWnd);
         [DllImport("user32.dll", SetLastError = false)]
         static extern bool CreateCaret(IntPtr hWnd, IntPtr hBitmap, int nWidth, int nHeight);
+        [DllImport("gdi32.dll")]
+        static extern bool DeleteObject(IntPtr hObject);
         Bitmap bitmap;
+        /// <summary>The bitmap handle of the caret shown now; freed once a new caret replaces it.</summary>
+        IntPtr caret_hbitmap;
 
         public TextBoxWithGreenCaret()
         {
@@ -35,6 +39,7 @@ namespace SC.Controls
             base.OnFontChanged(e);
             // The caret bitmap is as tall as Font.Height, so it is rebuilt whenever the font
             // changes.
+            bitmap?.Dispose();
             bitmap = new_bitmap();
         }
 
@@ -45,9 +50,9 @@ namespace SC.Controls
             var bmp = new Bitmap(10, Font.Height);
             using (var graph = Graphics.FromImage(bmp))
             {
-                Brush br = new System.Drawing.Drawing2D.LinearGradientBrush(new System.Drawing.Point(0, 0),
-                    new System.Drawing.Point(0, bmp.Height - 1), Color.FromArgb(255, 64, 128), Color.FromArgb(255, 128, 255));
-                graph.FillRectangle(br, 0, 0, bmp.Width, bmp.Height);
+                using (Brush br = new System.Drawing.Drawing2D.LinearGradientBrush(new System.Drawing.Point(0, 0),
+                    new System.Drawing.Point(0, bmp.Height - 1), Color.FromArgb(255, 64, 128), Color.FromArgb(255, 128, 255)))
+                    graph.FillRectangle(br, 0, 0, bmp.Width, bmp.Height);
                 graph.Flush();
             }
             return bmp;
@@ -68,8 +73,12 @@ namespace SC.Controls
               || m.Msg == 0x204E //OCM_NOTIFY
                 )
                 {
-                    CreateCaret(Handle, bitmap.GetHbitmap(), 0, 0);
+                    var hbitmap = bitmap.GetHbitmap();
+                    CreateCaret(Handle, hbitmap, 0, 0);
                     ShowCaret(Handle);
+                    if (caret_hbitmap != IntPtr.Zero)
+                        DeleteObject(caret_hbitmap);
+                    caret_hbitmap = hbitmap;
                 }
             }
 

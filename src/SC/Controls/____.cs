@@ -165,7 +165,7 @@ namespace SC.Controls
 			base.OnLoad(e);
 			labelDT.BackColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.Control);
 			labelDT.ForeColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.ControlText);
-			labelDT.ReadOnly = false;
+			labelDT.ReadOnly = true;
 			textBox2.Text = DateTime.Now.ToString("HH:mm");
 			textBox2.SelectAll();
 		}

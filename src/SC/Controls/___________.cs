@@ -419,7 +419,7 @@ namespace SC.Controls
 				textBox1.Text = settings.ФискальныйНомер;
 				textBox2.Text = settings.КодВладельца;
 				textBox3.Text = settings.ИНН;
-				var lines = settings.Название_и_адрес.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+				var lines = settings.Название_и_адрес.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
 				if (FR.Model.IsNew())
 				{
 					for (int i = 0; i < Math.Min(list.Length, lines.Length); i++)

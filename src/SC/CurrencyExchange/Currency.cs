@@ -18,6 +18,8 @@ namespace SC.CurrencyExchange
         /// after a currency command clears it.
         /// </summary>
         private static volatile Currency[] cached;
+        /// <summary>Counts the currency commands, so a list read before one of them isn't cached.</summary>
+        private static volatile int changes;
 
         /// <summary>
         /// A new instance on every access with code 0; changes do not affect other callers.
@@ -137,6 +139,7 @@ namespace SC.CurrencyExchange
                 one_time_init();
 
                 var FR = MainForm.Instance.FR;
+                var changes_before = changes;
                 Func<Currency[]> read = () => LoadFrom(FR);
                 // With a running message loop the device read goes through a background operation;
                 // without one it runs directly on the calling thread.
@@ -145,8 +148,9 @@ namespace SC.CurrencyExchange
                 else
                     result = read();
                 // Two threads arriving with an empty cache may both read the device; the last
-                // result written wins.
-                cached = result;
+                // result written wins, unless a currency command was sent while reading.
+                if (changes_before == changes)
+                    cached = result;
                 return result;
             }
         }
@@ -169,6 +173,7 @@ namespace SC.CurrencyExchange
                             cmd.StartsWith("VCPS") || cmd.StartsWith("VCPD") || cmd.StartsWith("VCPE"))
                         {
                             cached = null;
+                            changes++;
                         }
                     };
 

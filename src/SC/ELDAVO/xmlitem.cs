@@ -204,20 +204,22 @@ namespace SC.ELDAVO
                         {
                             // The number is zero-padded to ten digits and followed by a kind
                             // digit: 1 receipts, 2 Z-reports, 3 other documents; e.g. check 42
-                            // gives "PCNS00000000421". A null number formats as empty, with no
-                            // padding.
+                            // gives "PCNS00000000421". A document without its number isn't
+                            // printed.
+                            if(CheckNumber == null)
+                                throw new InvalidOperationException("Документ '{0}' не может быть распечатан: неизвестен номер документа".FormatWith(DocType.ToString().Replace('_', ' ')));
                             return string.Format("PCNS{0:D10}1", CheckNumber);
                         }
                     case ТипДокумента.Zотчёт:
                         {
+                            if(ZNumber == null)
+                                throw new InvalidOperationException("Документ '{0}' не может быть распечатан: неизвестен номер документа".FormatWith(DocType.ToString().Replace('_', ' ')));
                             return string.Format("PCNS{0:D10}2", ZNumber);
                         }
                     case ТипДокумента.Изъятие_наличных:
                     case ТипДокумента.Внесение_наличных:
                     case ТипДокумента.Служебный_документ:
                         {
-                            // Only these types refuse a null number; receipts and Z-reports below
-                            // pass a null through into the command.
                             if(CheckNumber == null)
                                 throw new InvalidOperationException("Документ '{0}' не может быть распечатан: неизвестен номер документа".FormatWith(DocType.ToString().Replace('_', ' ')));
                             return string.Format("PCNS{0:D10}3", CheckNumber);

@@ -30,8 +30,8 @@ namespace SC.ПТКС
 		protected bool form_closed { get; private set; }
 		private void load(object _unused_)
 		{
-			// Numbers 1 to 999 are tried in order; a reply that does not parse stops the scan,
-			// while a device error for one number only skips it.
+			// Numbers 1 to 999 are tried in order; a reply that does not parse or any other error
+			// stops the scan, while a device error for one number only skips it.
 			for (int i = 1; i < 1000; i++)
 			{
 				if (form_closed)
@@ -62,9 +62,12 @@ namespace SC.ПТКС
 				{
 					// получатель с таким номером отсутствует
 				}
-				catch
+				catch (Exception x)
 				{
-					// произошла непредвиденная ошибка (например, связь отсутствует)
+					// произошла непредвиденная ошибка (например, связь отсутствует): the scan stops
+					// and the error is shown on the UI thread.
+					this.BeginInvokeAction(() => { throw x; });
+					break;
 				}
 			}
 			// Runs on the UI thread after the scan ends, whether it stopped at a parse failure, at
