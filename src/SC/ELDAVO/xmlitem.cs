@@ -195,6 +195,15 @@ namespace SC.ELDAVO
         {
             get
             {
+                // The number is zero-padded to ten digits and followed by a kind digit: 1 receipts,
+                // 2 Z-reports, 3 other documents; e.g. check 42 gives "PCNS00000000421". A document
+                // without its number isn't printed.
+                string pcns(long? number, int kind)
+                {
+                    if(number == null)
+                        throw new InvalidOperationException("Документ '{0}' не может быть распечатан: неизвестен номер документа".FormatWith(DocType.ToString().Replace('_', ' ')));
+                    return string.Format("PCNS{0:D10}{1}", number, kind);
+                }
                 switch(DocType)
                 {
                     case ТипДокумента.Чек_реализации:
@@ -202,27 +211,17 @@ namespace SC.ELDAVO
                     case ТипДокумента.Чек_обмена_валюты:
                     case ТипДокумента.Чек_подведения_итогов_операций_обмена_валюты:
                         {
-                            // The number is zero-padded to ten digits and followed by a kind
-                            // digit: 1 receipts, 2 Z-reports, 3 other documents; e.g. check 42
-                            // gives "PCNS00000000421". A document without its number isn't
-                            // printed.
-                            if(CheckNumber == null)
-                                throw new InvalidOperationException("Документ '{0}' не может быть распечатан: неизвестен номер документа".FormatWith(DocType.ToString().Replace('_', ' ')));
-                            return string.Format("PCNS{0:D10}1", CheckNumber);
+                            return pcns(CheckNumber, 1);
                         }
                     case ТипДокумента.Zотчёт:
                         {
-                            if(ZNumber == null)
-                                throw new InvalidOperationException("Документ '{0}' не может быть распечатан: неизвестен номер документа".FormatWith(DocType.ToString().Replace('_', ' ')));
-                            return string.Format("PCNS{0:D10}2", ZNumber);
+                            return pcns(ZNumber, 2);
                         }
                     case ТипДокумента.Изъятие_наличных:
                     case ТипДокумента.Внесение_наличных:
                     case ТипДокумента.Служебный_документ:
                         {
-                            if(CheckNumber == null)
-                                throw new InvalidOperationException("Документ '{0}' не может быть распечатан: неизвестен номер документа".FormatWith(DocType.ToString().Replace('_', ' ')));
-                            return string.Format("PCNS{0:D10}3", CheckNumber);
+                            return pcns(CheckNumber, 3);
                         }
                     default:
                         {
