@@ -92,23 +92,23 @@ namespace Brivato.EKKR {
                 throw new EkkrConnectionException("Недопустимая команда");
             }
 
-            byte[] NAME = Encoding.GetBytes(text);
+            byte[] text_bytes = Encoding.GetBytes(text);
 
             // 0xFE and 0xFF become spaces so the text can never hold the closing marker and split
             // the frame.
-            for (var i = 0; i < NAME.Length; i++) {
-                if (NAME[i] >= 0xFE) {
-                    NAME[i] = (byte)' ';
+            for (var i = 0; i < text_bytes.Length; i++) {
+                if (text_bytes[i] >= Message.StopByte) {
+                    text_bytes[i] = (byte)' ';
                 }
             }
 
-            byte[] msg = new byte[3 + NAME.Length + (crc ? 2 : 0)];
+            byte[] msg = new byte[3 + text_bytes.Length + (crc ? 2 : 0)];
             int ofs = 0;
-            msg[ofs++] = 0xFD;
-            NAME.CopyTo(msg, ofs);
-            ofs += NAME.Length;
-            msg[ofs++] = (byte)(NAME.Length + 1);
-            msg[ofs++] = 0xFE;
+            msg[ofs++] = Message.StartByte;
+            text_bytes.CopyTo(msg, ofs);
+            ofs += text_bytes.Length;
+            msg[ofs++] = (byte)(text_bytes.Length + 1);
+            msg[ofs++] = Message.StopByte;
             if (crc) {
                 // The CRC covers everything from 0xFD through 0xFE and is appended in the
                 // machine's byte order.
@@ -338,14 +338,14 @@ namespace Brivato.EKKR {
             int end = ofs + len - (crc ? 2 : 0);
 
             while (pos < end) {
-                if (buf[pos] == 0xFE) {
+                if (buf[pos] == Message.StopByte) {
                     // The byte before 0xFE gives the text length + 1, which points back to where
                     // 0xFD must be. If that check fails, scanning continues, so a stray 0xFE
                     // inside binary data is skipped.
                     int len1 = buf[pos - 1];
                     if (len1 != 0) {
                         int ofs1 = pos - len1 - 1;
-                        if (ofs1 >= ofs && buf[ofs1] == 0xFD) {
+                        if (ofs1 >= ofs && buf[ofs1] == Message.StartByte) {
                             // When computed over the frame together with its own CRC bytes, a
                             // valid frame gives zero.
                             if (crc && Message.ComputeCRC(buf, ofs1, pos - ofs1 + 3) != 0) {

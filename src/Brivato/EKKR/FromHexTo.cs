@@ -19,9 +19,7 @@ namespace Brivato.EKKR
 
 			if (method == null || !method.IsStatic || !method.IsPublic || method.ReturnType != typeof(T)) throw new ArgumentException();
 
-			var m = Delegate.CreateDelegate(typeof(Func<string, NumberStyles, T>), method);
-
-			parse = (Func<string, NumberStyles, T>)m;
+			parse = (Func<string, NumberStyles, T>)Delegate.CreateDelegate(typeof(Func<string, NumberStyles, T>), method);
 		}
 
 		protected override T Convert(string s)

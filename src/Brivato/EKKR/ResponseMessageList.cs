@@ -99,7 +99,7 @@ namespace Brivato.EKKR
             get { return messages.Any(a => a == ResponseMessage.DONE); }
         }
 
-        public IEnumerator<ResponseMessage> GetEnumerator() { return ((IList<ResponseMessage>)messages).GetEnumerator(); }
+        public IEnumerator<ResponseMessage> GetEnumerator() { return messages.GetEnumerator(); }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return messages.GetEnumerator(); }
 

@@ -91,9 +91,9 @@ namespace Brivato.EKKR {
                 debug("connecting...");
                 // Reopening within the cooldown of the last disconnect waits out the remainder.
                 // For example, a reopen 1 s after closing waits 2 s.
-                var sw = DateTime.UtcNow - last_disconnect;
-                if (sw < reconnect_cooldown) {
-                    var delay = reconnect_cooldown - sw;
+                var since_disconnect = DateTime.UtcNow - last_disconnect;
+                if (since_disconnect < reconnect_cooldown) {
+                    var delay = reconnect_cooldown - since_disconnect;
                     debug("Ожидание: {0:N1}с", delay.TotalSeconds);
                     ct.Sleep(delay);
                 }
@@ -188,7 +188,7 @@ namespace Brivato.EKKR {
 
             // Read timeouts are shortened while polling and always restored in finally, whatever
             // the outcome.
-            var n = com1.ReadTimeout;
+            var saved_timeout = com1.ReadTimeout;
             try {
                 com1.ReadTimeout = timeout0;
                 var s = new BufferedStream(com1.BaseStream, 256);
@@ -205,11 +205,11 @@ namespace Brivato.EKKR {
                                 return false;
                             // Each 0xFD starts a fresh candidate frame. Bytes outside a candidate
                             // frame are ignored.
-                            case 0xFD:
+                            case Message.StartByte:
                                 ms = new MemoryStream(32);
-                                ms.WriteByte(0xFD);
+                                ms.WriteByte(Message.StartByte);
                                 break;
-                            case 0xFE:
+                            case Message.StopByte:
                                 if (ms != null) {
                                     ms.WriteByte((byte)b);
                                     // A match needs exactly the 8-byte READY frame. Any other
@@ -234,7 +234,7 @@ namespace Brivato.EKKR {
                     return false;
                 }
             } finally {
-                com1.ReadTimeout = n;
+                com1.ReadTimeout = saved_timeout;
             }
         }
 
@@ -410,7 +410,7 @@ namespace Brivato.EKKR {
 
         private void receive_softblock(bool crc) {
             // Recovery reads use a 1 s timeout; the command timeout is restored afterwards.
-            var n = com1.ReadTimeout;
+            var saved_timeout = com1.ReadTimeout;
             if (com1.ReadTimeout != 1000) {
                 com1.ReadTimeout = 1000;
             }
@@ -422,7 +422,7 @@ namespace Brivato.EKKR {
                     }
                 }
             } finally {
-                com1.ReadTimeout = n;
+                com1.ReadTimeout = saved_timeout;
             }
         }
 
@@ -468,7 +468,7 @@ namespace Brivato.EKKR {
         /// The exact READY frame in the no-CRC layout: 0xFD, text, length byte 6 (5 characters +
         /// 1), 0xFE.
         /// </summary>
-        static readonly byte[] ready = new byte[] { 0xFD, (byte)'R', (byte)'E', (byte)'A', (byte)'D', (byte)'Y', 0x06, 0xFE };
+        static readonly byte[] ready = new byte[] { Message.StartByte, (byte)'R', (byte)'E', (byte)'A', (byte)'D', (byte)'Y', 0x06, Message.StopByte };
 
 
         /// <summary>Статистика подключения</summary>

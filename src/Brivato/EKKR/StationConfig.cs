@@ -29,7 +29,7 @@ namespace Brivato.EKKR
         {
             get
             {
-                return this.Products.ToArray<ProductConfig>();
+                return this.Products.ToArray();
             }
             set
             {
@@ -66,7 +66,7 @@ namespace Brivato.EKKR
         {
             get
             {
-                return this.Tanks.ToArray<TankConfig>();
+                return this.Tanks.ToArray();
             }
             set
             {
@@ -79,7 +79,7 @@ namespace Brivato.EKKR
         {
             get
             {
-                return this.Dispensers.ToArray<DispenserConfig>();
+                return this.Dispensers.ToArray();
             }
             set
             {

@@ -70,16 +70,9 @@ namespace Brivato.EKKR
 
 			wipe_config();
 
-			string[] allCmds;
-			{
-				// Products go first, then tanks, then dispensers. Tanks name a product and nozzles
-				// name a tank, so each must already exist when it is sent.
-				var _C = generate(C.Products);
-				var T = generate(C.Tanks);
-				var D = generate(C.Dispensers);
-
-				allCmds = concat(_C, T, D);
-			}
+			// Products go first, then tanks, then dispensers. Tanks name a product and nozzles
+			// name a tank, so each must already exist when it is sent.
+			string[] allCmds = concat(generate(C.Products), generate(C.Tanks), generate(C.Dispensers));
 
 			logger.Trace("ekkr script: {0}{2}{0}{1}{0}{2}", Environment.NewLine, allCmds.Join(Environment.NewLine), "--------------cut-here--------------");
 
@@ -109,7 +102,7 @@ namespace Brivato.EKKR
 
 		public void CheckRestrictions()
 		{
-			проверить_движение_то_резеруарам();
+			проверить_движение_по_резервуарам();
 			проверить_движение_по_колонкам();
 		}
 
@@ -121,16 +114,16 @@ namespace Brivato.EKKR
 			    {
 				    var dispenserNumberOne = dispenserNumber + 1;
 				    var text = ekkr.GetValue("CTRK{0:D2}+", dispenserNumberOne);
-				    var _text = new zStringReader(text);
+				    var reader = new zStringReader(text);
 				    // The first four characters of the reply are skipped. After that, each nozzle
 				    // takes one status character, and a '0' is followed by two more characters
 				    // that are skipped too.
-				    _text.Skip(4);
+				    reader.Skip(4);
 
 				    var nozzleIndex = 0;
-				    while (!_text.EndOfString)
+				    while (!reader.EndOfString)
 				    {
-					    var state = _text.ReadChar();
+					    var state = reader.ReadChar();
 					    nozzleIndex += 1;
 					    switch (state)
 					    {
@@ -139,12 +132,12 @@ namespace Brivato.EKKR
 						    case '-': break;
 						    case '0':
 						    {
-							    var kk = ekkr.GetValue<CPIS>(dispenserNumberOne, nozzleIndex);
+							    var sales = ekkr.GetValue<CPIS>(dispenserNumberOne, nozzleIndex);
 							    // Any non-zero sales total since the last Z-report blocks the
 							    // rewrite.
-							    if (kk.Наличные + kk.ВедомостьД + kk.ВедомостьК + kk.ПлатёжнаяКартаМ + kk.ПлатёжнаяКартаН + kk.Техпролив > 0)
+							    if (sales.Наличные + sales.ВедомостьД + sales.ВедомостьК + sales.ПлатёжнаяКартаМ + sales.ПлатёжнаяКартаН + sales.Техпролив > 0)
 								    throw new InvalidOperationException("Невозможно обновить конфигурацию: есть движение по {0}-{1} (сделайте Z-отчёт)".FormatWith(dispenserNumberOne, nozzleIndex));
-							    _text.Skip(2);
+							    reader.Skip(2);
 							    break;
 						    }
 						    default: throw new InvalidOperationException("Невозможно обновить конфигурацию: есть незавершённый заказ на {0}-{1}".FormatWith(dispenserNumberOne, nozzleIndex));
@@ -153,7 +146,7 @@ namespace Brivato.EKKR
 			    }
 		}
 
-		void проверить_движение_то_резеруарам()
+		void проверить_движение_по_резервуарам()
 		{
 			// Tanks are scanned until the register answers SOFTPARAM, which ends the range.
 			// SOFTACTIVE skips a tank. Other device errors are swallowed and the scan continues;
@@ -162,8 +155,8 @@ namespace Brivato.EKKR
 			{
 				try
 				{
-					var k = ekkr.GetValue<CREZ>(i);
-					if (k.Отпущено != 0 || k.Принято != 0)
+					var tank = ekkr.GetValue<CREZ>(i);
+					if (tank.Отпущено != 0 || tank.Принято != 0)
 						throw new InvalidOperationException("Невозможно обновить конфигурацию: есть движение по резервуару №" + i);
 				}
                 catch (EkkrOperationErrorException exception) when (exception.Response != null)
@@ -204,13 +197,13 @@ namespace Brivato.EKKR
 		void wipe_config()
 		{
 			var deleteDispensers = from i in Enumerable.Range(1, 99) select "TRAD{0:D2}".FormatWith(i);
-			var deleteReservos = from i in Enumerable.Range(1, 99) select "RENA{0:D2}".FormatWith(i);
+			var deleteTanks = from i in Enumerable.Range(1, 99) select "RENA{0:D2}".FormatWith(i);
 			// Products are numbered with one hex digit, so only 1 to 15 are deleted, compared with
 			// 1 to 99 for dispensers and tanks.
 			var deleteProducts = from i in Enumerable.Range(1, 15) select "VPMM{0:X1}{1,5}".FormatWith(i, "");
 
 			until_softparam(deleteDispensers);
-			until_softparam(deleteReservos);
+			until_softparam(deleteTanks);
 			until_softparam(deleteProducts);
 		}
 
@@ -245,31 +238,20 @@ namespace Brivato.EKKR
 			}
 			catch (Exception error)
 			{
-				if (error is EkkrOperationErrorException)
-				{
-					var _error = (EkkrOperationErrorException) error;
-					if (_error.Response != null)
-					{
-						var response = _error.Response;
-						// Only a SOFTPARAM answer means the number is unsupported. Any other
-						// register error is treated as a supported number.
-						if (!response.Any(e => e.Text == "SOFTPARAM"))
-							return;
-					}
-				}
+				var response = (error as EkkrOperationErrorException)?.Response;
+				// Only a SOFTPARAM answer means the number is unsupported. Any other register error
+				// is treated as a supported number.
+				if (response != null && !response.Any(e => e.Text == "SOFTPARAM"))
+					return;
 				throw;
 			}
 		}
 
 		IEnumerable<string> generate<T>(IEnumerable<T> items)
 		{
-			if (this is Internal.IGenerateEkkrCommands<T>)
-			{
-				var generator = this as Internal.IGenerateEkkrCommands<T>;
-				var enumerable = items.Select(item => new { item, cmds = generator.GenerateEkkrCommands(item) });
-				var _enumerable = from a in enumerable from c in a.cmds select c;
-				return _enumerable;
-			}
+			var generator = this as Internal.IGenerateEkkrCommands<T>;
+			if (generator != null)
+				return from item in items from c in generator.GenerateEkkrCommands(item) select c;
 
 			throw new NotSupportedException();
 		}

@@ -41,9 +41,9 @@ namespace Brivato.EKKR
 		IProductConfig ITankConfig.Product { get { return Product; } }
 
 		[DataMember]
-		public Brivato.EKKR.Data.Tax? Tax1 { get; set; }
+		public Tax? Tax1 { get; set; }
 		[DataMember]
-		public Brivato.EKKR.Data.Tax? Tax2 { get; set; }
+		public Tax? Tax2 { get; set; }
 
 		[DataMember]
 		public Boolean? PrintIncomingRemainder { get; set; }

@@ -7,8 +7,6 @@ using NLog;
 using System.Runtime.CompilerServices;
 using System.Diagnostics;
 
-using eg = Brivato.EKKR.ConnectionExtensions;
-
 namespace Brivato.EKKR
 {
     /// <summary>
@@ -86,10 +84,9 @@ namespace Brivato.EKKR
                 // Rethrows any connect failure, which the catch below turns into a disconnect.
                 conn.EndConnect(_conn_async); //here we could catch exception
 
-                var _stm = conn.GetStream();
+                _stm = conn.GetStream();
 
                 this.conn = conn;
-                this._stm = _stm;
                 EndPoint = (IPEndPoint)conn.Client.RemoteEndPoint;
 
                 // Turns TCP keep-alive on with the time and interval fields of the Windows
@@ -116,8 +113,6 @@ namespace Brivato.EKKR
             }
         }
 
-        private static void nop() { }
-
         /// <summary>
         /// Keeps one peek-read pending at a time; Peek leaves the byte in the socket for the
         /// command reader. Zero bytes or an error other than a receive timeout means the peer
@@ -126,11 +121,10 @@ namespace Brivato.EKKR
         [MethodImpl(MethodImplOptions.Synchronized)]
         private void wait_for_tcp_disconnect(Socket s)
         {
-            AsyncCallback callback = null;
             try {
             // The buffer is shared by all instances and the peeked byte is ignored.
             s.BeginReceive(buf1, 0, 1, SocketFlags.Peek,
-                callback = new AsyncCallback((iar) => {
+                iar => {
                     try {
                         var len = s.EndReceive(iar, out var error);
                         // A byte is available, so the connection is alive; the watch is re-armed.
@@ -149,7 +143,7 @@ namespace Brivato.EKKR
                     catch {
                         if (Debugger.IsAttached) Debugger.Break();
                     }
-                }),
+                },
                 null);
             }
             catch {
@@ -162,7 +156,7 @@ namespace Brivato.EKKR
         public override void Dispose()
         {
             Close();
-            (conn as IDisposable)?.Dispose();
+            conn?.Dispose();
         }
 
         protected override Stream stm { get { return _stm; } }
@@ -201,7 +195,7 @@ namespace Brivato.EKKR
                 // A read timeout surfaces as IOException; if the link is still up it is reported
                 // as an operation timeout and the connection kept, otherwise the connection is
                 // dropped and the original exception rethrown.
-                if (!eg.CheckConnection(conn)) {
+                if (!conn.CheckConnection()) {
                     _disconnect();
                     throw;
                 }

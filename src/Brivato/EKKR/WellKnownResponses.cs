@@ -185,7 +185,7 @@ namespace Brivato.EKKR
         /// Warning, so SOFT24HOUR and SOFTPAPER, though prefixed SOFT, are not in this table.
         /// </summary>
         static readonly Dictionary<string, error_details> Errors = (from k in known_answers
-                                                                    where (int)k.Value.Level > (int)Level.Warning
+                                                                    where k.Value.Level > Level.Warning
                                                                     select k).ToDictionary(k => k.Key, v => v.Value);
         /// <summary>
         /// Only entries with exactly Level.Info; None and Warning entries fall into neither this

@@ -9,7 +9,7 @@ namespace Brivato.EKKR.DynamicProxy
     /// </summary>
     class ekkrAnswer_property_getter : Iproperty_getter
     {
-        public static System.Reflection.MethodInfo MethodInfo { get; private set; }
+        public static MethodInfo MethodInfo { get; private set; }
         public static Iproperty_getter Getter { get; private set; }
 
         /// <summary>
@@ -18,10 +18,8 @@ namespace Brivato.EKKR.DynamicProxy
         /// </summary>
         static ekkrAnswer_property_getter()
         {
-            System.Linq.Expressions.ParameterExpression pe = System.Linq.Expressions.Expression.Parameter(typeof(IEkkrAnswer), "_");
-            System.Linq.Expressions.Expression<System.Func<IEkkrAnswer, string>> lambda =
-                System.Linq.Expressions.Expression.Lambda<System.Func<IEkkrAnswer, string>>(System.Linq.Expressions.Expression.Property(pe, typeof(IEkkrAnswer).GetMethod("get_EkkrAnswer")), new ParameterExpression[] { pe });
-            MethodInfo = System.Linq.Expressions.extention_methods.GetPropertyInfo<IEkkrAnswer, string>(lambda).GetGetMethod();
+            Expression<System.Func<IEkkrAnswer, string>> lambda = _ => _.EkkrAnswer;
+            MethodInfo = lambda.GetPropertyInfo().GetGetMethod();
             Getter = new ekkrAnswer_property_getter();
         }
 

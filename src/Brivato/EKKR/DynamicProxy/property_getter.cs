@@ -45,7 +45,7 @@ namespace Brivato.EKKR.DynamicProxy
 		{
 			if(a.CustomConverter != null)
 				return a.CustomConverter;
-			var t = Helpers.Attr.Attr.GetAttribute<CustomConverterAttribute>(property.PropertyType, true);
+			var t = Helpers.Attr.Attr.GetAttribute<CustomConverterAttribute>(pi.PropertyType, true);
 			if(t != null)
 				return t.Type;
 			return null;
@@ -90,7 +90,6 @@ namespace Brivato.EKKR.DynamicProxy
 
 		private static Func<string, object> default_converter(Type type, FieldAttribute attr, PropertyInfo propertyInfo)
 		{
-			Func<string, object> a = null;
 			switch (Type.GetTypeCode(type))
 			{
 				case TypeCode.String:
@@ -114,9 +113,7 @@ namespace Brivato.EKKR.DynamicProxy
 					// Integer and boolean fields cannot carry implied fraction digits.
 					if (attr.Exponent != 0)
 						throw new InvalidOperationException();
-					if (a == null)
-						a = s => BLToolkit.Common.Convert.ChangeTypeFromString(s, type);
-					return a;
+					return s => BLToolkit.Common.Convert.ChangeTypeFromString(s, type);
 				case TypeCode.Decimal:
 					const decimal exp = 1.00m;
 					// The device sends decimals without a point; with Exponent 2 the text "12345"
