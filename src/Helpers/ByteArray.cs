@@ -36,18 +36,14 @@ namespace Helpers
 			int len = 0;
 			foreach (var x in args)
 				len += x.Length;
+			var result = new byte[len];
+			int p = 0;
+			foreach (var x in args)
 			{
-				var result = new byte[len];
-				{
-					int p = 0;
-					foreach (var x in args)
-					{
-						x.CopyTo(result, p);
-						p += x.Length;
-					}
-					return result;
-				}
+				x.CopyTo(result, p);
+				p += x.Length;
 			}
+			return result;
 		}
 
 		/// <summary>

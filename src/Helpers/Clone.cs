@@ -19,9 +19,7 @@ namespace Helpers
 			var p1 = Expression.Parameter(typeof(object), "p1");
 			var ce = Expression.Call(p1, mi);
 
-			var F = Expression.Lambda<Func<object, object>>(ce, p1).Compile();
-
-			return F;
+			return Expression.Lambda<Func<object, object>>(ce, p1).Compile();
 		}
 
 		public static T Instance<T>(T instance)

@@ -108,8 +108,7 @@ namespace Helpers
                     var xdr = XmlDictionaryReader.CreateBinaryReader(stm, Consts.quotas);
                     // The binary reader has no dictionary or session, matching the writer in
                     // serialize.
-                    var result = (T)dcs.Value.ReadObject(xdr);
-                    return result;
+                    return (T)dcs.Value.ReadObject(xdr);
                 default: throw new NotSupportedException();
             }
         }
@@ -160,9 +159,7 @@ namespace Helpers
                     var dcs_stm = CreateCompressionStream(ms,
                         this.CompressionType, CompressionMode.Decompress);
 
-                    var o = deserialize(dcs_stm, this.SerializerType);
-
-                    return o;
+                    return deserialize(dcs_stm, this.SerializerType);
                 }
             }
             set

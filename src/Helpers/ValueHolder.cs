@@ -18,7 +18,7 @@ namespace Helpers
 				_value = value;
 				// The local copy keeps a handler removed on another thread between the check and
 				// the call from causing a call through null.
-				var handler = ble;
+				var handler = PropertyChanged;
 				if (handler != null)
 					handler(this, new PropertyChangedEventArgs("Value"));
 			}
@@ -37,31 +37,7 @@ namespace Helpers
 
 		#region INotifyPropertyChanged Members
 
-		private PropertyChangedEventHandler ble;
-		public event PropertyChangedEventHandler PropertyChanged {
-			// Lock-free subscribe: retries until no other add or remove replaced the delegate
-			// between the read and the swap.
-			add {
-				while (true)
-				{
-					var current = ble;
-					var combined = (PropertyChangedEventHandler)System.Delegate.Combine(current, value);
-					var previous = System.Threading.Interlocked.CompareExchange(ref ble, combined, current);
-					if (previous == current)
-						break;
-				}
-			}
-			remove {
-				while (true)
-				{
-					var current = ble;
-					var reduced = (PropertyChangedEventHandler)System.Delegate.Remove(current, value);
-					var previous = System.Threading.Interlocked.CompareExchange(ref ble, reduced, current);
-					if (previous == current)
-						break;
-				}
-			}
-		}
+		public event PropertyChangedEventHandler PropertyChanged;
 
 		#endregion
 

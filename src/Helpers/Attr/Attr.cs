@@ -46,7 +46,7 @@ namespace Helpers.Attr
 
 		private static Attribute getAttributeWithReflection(this MemberInfo I, Type attributeType)
 		{
-			return (Attribute)Attribute.GetCustomAttribute(I, attributeType);
+			return Attribute.GetCustomAttribute(I, attributeType);
 		}
 
 		public static bool IsDefined<T>(this MemberInfo I)

@@ -52,7 +52,7 @@ namespace Helpers.DataBindings {
                 try
                 {
                     var input = (Tin)e.Value;
-                    var output = F((Tin)input);
+                    var output = F(input);
                     e.Value = output;
                 }
                 catch (Exception ex)
@@ -71,7 +71,7 @@ namespace Helpers.DataBindings {
             var Result = new Binding[C.Length];
             for (int i = 0; i < C.Length; i++) {
                 var Databindings = C[i];
-                // Never stops a formatted, display-only value from being written back to the
+                // Never keeps a formatted, display-only value from being written back to the
                 // source.
                 var binding = new Binding(property, binding_source, dataMember, true, DataSourceUpdateMode.Never);
                 Result[i] = binding;

@@ -32,40 +32,40 @@ namespace Helpers.Winforms
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.throbber1 = new System.Windows.Forms.Label();
-			this.label1 = new System.Windows.Forms.Label();
+			this.textLabel = new System.Windows.Forms.Label();
+			this.imageLabel = new System.Windows.Forms.Label();
 			this.SuspendLayout();
 			// 
-			// throbber1
+			// textLabel
 			// 
-			this.throbber1.BackColor = System.Drawing.Color.White;
-			this.throbber1.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.throbber1.Font = new System.Drawing.Font("Microsoft Sans Serif", 20.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
-			this.throbber1.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
-			this.throbber1.Location = new System.Drawing.Point(94, 0);
-			this.throbber1.Name = "throbber1";
-			this.throbber1.Padding = new System.Windows.Forms.Padding(0, 0, 10, 0);
-			this.throbber1.Size = new System.Drawing.Size(281, 88);
-			this.throbber1.TabIndex = 5;
-			this.throbber1.Text = "Выполняется...";
-			this.throbber1.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			this.textLabel.BackColor = System.Drawing.Color.White;
+			this.textLabel.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.textLabel.Font = new System.Drawing.Font("Microsoft Sans Serif", 20.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(204)));
+			this.textLabel.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.textLabel.Location = new System.Drawing.Point(94, 0);
+			this.textLabel.Name = "textLabel";
+			this.textLabel.Padding = new System.Windows.Forms.Padding(0, 0, 10, 0);
+			this.textLabel.Size = new System.Drawing.Size(281, 88);
+			this.textLabel.TabIndex = 5;
+			this.textLabel.Text = "Выполняется...";
+			this.textLabel.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
-			// label1
+			// imageLabel
 			// 
-			this.label1.BackColor = System.Drawing.Color.White;
-			this.label1.Dock = System.Windows.Forms.DockStyle.Left;
-			this.label1.Image = global::Helpers.Properties.Resources.updateprogress3;
-			this.label1.Location = new System.Drawing.Point(0, 0);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(94, 88);
-			this.label1.TabIndex = 6;
+			this.imageLabel.BackColor = System.Drawing.Color.White;
+			this.imageLabel.Dock = System.Windows.Forms.DockStyle.Left;
+			this.imageLabel.Image = global::Helpers.Properties.Resources.updateprogress3;
+			this.imageLabel.Location = new System.Drawing.Point(0, 0);
+			this.imageLabel.Name = "imageLabel";
+			this.imageLabel.Size = new System.Drawing.Size(94, 88);
+			this.imageLabel.TabIndex = 6;
 			// 
 			// Throbber
 			// 
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
 			this.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.Controls.Add(this.throbber1);
-			this.Controls.Add(this.label1);
+			this.Controls.Add(this.textLabel);
+			this.Controls.Add(this.imageLabel);
 			this.Name = "Throbber";
 			this.Size = new System.Drawing.Size(375, 88);
 			this.ResumeLayout(false);
@@ -74,7 +74,7 @@ namespace Helpers.Winforms
 
 		#endregion
 
-		private Label throbber1;
-		private Label label1;
+		private Label textLabel;
+		private Label imageLabel;
 	}
 }

@@ -14,7 +14,7 @@ namespace Helpers.Winforms
 		{
 			get
 			{
-				return throbber1.Text;
+				return textLabel.Text;
 			}
 			set
 			{
@@ -24,14 +24,14 @@ namespace Helpers.Winforms
 				while (size > 8f)
 				{
 					using (var font = new System.Drawing.Font(this.Font.FontFamily, size))
-						if (TextRenderer.MeasureText(value, font).Width < throbber1.Width - throbber1.Padding.Horizontal)
+						if (TextRenderer.MeasureText(value, font).Width < textLabel.Width - textLabel.Padding.Horizontal)
 							break;
 					size *= 0.98f;
 				}
-				var replaced = throbber1.Font;
-				throbber1.Font = new System.Drawing.Font(this.Font.FontFamily, size);
+				var replaced = textLabel.Font;
+				textLabel.Font = new System.Drawing.Font(this.Font.FontFamily, size);
 				replaced.Dispose();
-				throbber1.Text = value;
+				textLabel.Text = value;
 			}
 		}
 	}

@@ -46,11 +46,10 @@ namespace Helpers.Xml {
         /// Кэширующая версия создания XmlSerializer(t), так как этот
         /// процесс занимает много времени.
         /// </summary>
-        private static readonly Func<Type, XmlSerializer> getSerializer = CachingFunc.Create<Type, XmlSerializer>(new Func<Type, XmlSerializer>(t=> {
+        private static readonly Func<Type, XmlSerializer> getSerializer = CachingFunc.Create<Type, XmlSerializer>(t =>
             // Serializers are built once per type and then shared across calls; XmlSerializer's
             // Serialize is thread-safe.
-            return new XmlSerializer(t);
-        }));
+            new XmlSerializer(t));
 
     }
 }
