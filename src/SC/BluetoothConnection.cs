@@ -19,8 +19,8 @@ namespace SC
 	public class BluetoothConnection : Rs232Connection
 	{
 		private static readonly Logger logger = LogManager.GetCurrentClassLogger();
-		private static readonly byte[] csin0 = { 0xFD, 0x43, 0x53, 0x49, 0x4E, 0x30, 0x06, 0xFE, 0x0E, 0x3E };
-		private static readonly byte[] csin1 = { 0xFD, 0x43, 0x53, 0x49, 0x4E, 0x31, 0x06, 0xFE, 0xD2, 0x64 };
+		private static readonly byte[] csin0 = { Message.StartByte, 0x43, 0x53, 0x49, 0x4E, 0x30, 0x06, Message.StopByte, 0x0E, 0x3E };
+		private static readonly byte[] csin1 = { Message.StartByte, 0x43, 0x53, 0x49, 0x4E, 0x31, 0x06, Message.StopByte, 0xD2, 0x64 };
 
 		public BluetoothConnection(string port) : base(port, 0) { CRC = true; }
 		protected override TimeSpan reconnect_cooldown { get { return TimeSpan.FromSeconds(0.5); } }

@@ -91,8 +91,7 @@ namespace SC {
 
 
 
-                        var ctl = (Control)obj;
-                        return ctl;
+                        return (Control)obj;
                     } catch (TargetInvocationException e) {
                         // Rethrowing the inner exception surfaces the constructor's own error, at
                         // the cost of its original stack trace.
@@ -180,8 +179,7 @@ namespace SC {
         /// </summary>
         static bool require_FR(Form F) {
             if (F is IFR) {
-                if (F is UserControlHostForm) {
-                    var cf = (UserControlHostForm)F;
+                if (F is UserControlHostForm cf) {
                     return
                         Attr.GetAttributes<FormNameAttribute>(cf.UserControl.GetType())
                         .Any(a => a.EnsureEkkrIsConnected);

@@ -272,9 +272,8 @@ namespace SC
       if (Program.Debug != 0)
       {
         Console.WriteLine("GUI thread exception: {0}", E);
-        if (E is ReflectionTypeLoadException)
+        if (E is ReflectionTypeLoadException rtle)
         {
-          var rtle = (ReflectionTypeLoadException)E;
           if (rtle.LoaderExceptions != null)
             foreach (var x in rtle.LoaderExceptions)
               Console.WriteLine("ReflectionTypeLoadException details: {0}", x);

@@ -106,8 +106,8 @@ namespace SC
       var cts = CancellationTokenSource.CreateLinkedTokenSource(ct);
       this.opening_cts = cts;
 
-      var num = SerialPort.GetPortNames().ToList();
-      switch(num.Count)
+      var ports = SerialPort.GetPortNames().ToList();
+      switch(ports.Count)
       {
         case 0:
           {
@@ -118,7 +118,7 @@ namespace SC
         // propagates after disposal.
         case 1:
           {
-            var c = new Rs232Connection {Port = num.Single(), CRC = true, FastOpen = true, Rate = baudrate};
+            var c = new Rs232Connection {Port = ports.Single(), CRC = true, FastOpen = true, Rate = baudrate};
 
             try
             {
@@ -141,12 +141,12 @@ namespace SC
           // The saved port goes to the front so it is the first task started.
           if(last_used_port != null)
           {
-            num.Remove(last_used_port);
-            num.Insert(0, last_used_port);
+            ports.Remove(last_used_port);
+            ports.Insert(0, last_used_port);
           }
 
           var tasks =
-            num.Select(p => new Task<SerialPort>(() => TryOpenAndHandshake(p, baudrate, cts.Token), cts.Token)).ToList();
+            ports.Select(p => new Task<SerialPort>(() => TryOpenAndHandshake(p, baudrate, cts.Token), cts.Token)).ToList();
 
 
           var sw = Stopwatch.StartNew();

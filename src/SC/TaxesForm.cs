@@ -52,9 +52,8 @@ namespace SC
 		{
 			// The buttons move to the host form's panel, so they are no longer children of this
 			// control.
-			if (TopLevelControl is UserControlHostForm)
+			if (TopLevelControl is UserControlHostForm c)
 			{
-				var c = (UserControlHostForm)TopLevelControl;
 				button1.Parent = c.flowLayoutPanel1;
 				button2.Parent = c.flowLayoutPanel1;
 			}

@@ -86,7 +86,7 @@ namespace SC.Tests
         {
             Gui.WithMainForm(new Device(), (main, emulator) => {
                 var clock = Gui.Open<Часы>("clock");
-                Gui.WaitFor(() => clock.Field<TextBox>("labelDT").Text != "");
+                Gui.WaitFor(() => clock.Field<TextBox>("textBoxDeviceTime").Text != "");
 
                 clock.Field<TextBox>("textBox2").Text = "9:05";
                 clock.OnOK();

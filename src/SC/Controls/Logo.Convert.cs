@@ -95,14 +95,14 @@ namespace SC.Controls
         /// Shrinks the image to fit 432x192 while keeping its proportions, never enlarges it, and
         /// then makes it monochrome. Example: 864x192 gives 0.5, so the result is 432x96.
         /// </summary>
-        internal static Bitmap Convert(Image image1, bool invert)
+        internal static Bitmap Convert(Image source, bool invert)
         {
             try
             {
-                if (image1 == null)
+                if (source == null)
                     return null;
 
-                var image = image1 as Bitmap ?? new Bitmap(image1);
+                var image = source as Bitmap ?? new Bitmap(source);
 
                 float magX = image.Width > MaxWidth ? (float)MaxWidth / image.Width : 1f;
                 float magY = image.Height > MaxHeight ? (float)MaxHeight / image.Height : 1f;
@@ -124,9 +124,9 @@ namespace SC.Controls
 
                 var monochromed = make_monochrome(resized, invert);
                 // The bitmaps made here on the way are freed; the caller's image is left to it.
-                if (resized != image1)
+                if (resized != source)
                     resized.Dispose();
-                if (image != image1)
+                if (image != source)
                     image.Dispose();
                 return monochromed;
             }
@@ -153,8 +153,8 @@ namespace SC.Controls
             byte[] pixels = new byte[bytes];
             Marshal.Copy(srcData.Scan0, pixels, 0, bytes);
 
-            var whiteColor = (byte)(invert ? 0xFF : 0x00);
-            var blackColor = (byte)(invert ? 0x00 : 0xFF);
+            var inkColor = (byte)(invert ? 0xFF : 0x00);
+            var paperColor = (byte)(invert ? 0x00 : 0xFF);
 
             for (int i = 0; i < bytes; /* No-op */)
             {
@@ -168,16 +168,16 @@ namespace SC.Controls
                 if (pixels[A] > 0x80 && (pixels[R] < 0x80 || pixels[G] < 0x80 || pixels[B] < 0x80))
                 {
                     pixels[A] = 0xFF;
-                    pixels[R] = whiteColor;
-                    pixels[G] = whiteColor;
-                    pixels[B] = whiteColor;
+                    pixels[R] = inkColor;
+                    pixels[G] = inkColor;
+                    pixels[B] = inkColor;
                 }
                 else
                 {
                     pixels[A] = 0xFF;
-                    pixels[R] = blackColor;
-                    pixels[G] = blackColor;
-                    pixels[B] = blackColor;
+                    pixels[R] = paperColor;
+                    pixels[G] = paperColor;
+                    pixels[B] = paperColor;
                 }
             }
 

@@ -10,7 +10,7 @@ namespace SC.Controls
 {
 	public class TerminalControl : RichTextBox
 	{
-		static FontFamily consolas = MonospacedFont.FontFamily;
+		static FontFamily monospaced = MonospacedFont.FontFamily;
 
 		private System.ComponentModel.IContainer components = null;
 
@@ -53,7 +53,7 @@ namespace SC.Controls
 			Multiline = true;
 			TabStop = true;
 
-			Font special_font = new Font(consolas, 10);
+			Font special_font = new Font(monospaced, 10);
 			this.Font = special_font;
 
 			// The command box is a child laid over the read-only transcript, so commands are typed
@@ -107,11 +107,11 @@ namespace SC.Controls
 			{
 				// Any font family other than the monospaced one is replaced, while size, style,
 				// unit and charset are kept.
-				if (value.FontFamily == consolas)
+				if (value.FontFamily == monospaced)
 					base.Font = value;
 				else
 				{
-					base.Font = new Font(consolas,
+					base.Font = new Font(monospaced,
 										 value.Size,
 										 value.Style,
 										 value.Unit,
@@ -199,7 +199,7 @@ namespace SC.Controls
 		{
 			var key = Tuple.Create(size, fontStyle);
 			if (!fonts.TryGetValue(key, out var F))
-				fonts[key] = F = new Font(consolas, size, fontStyle);
+				fonts[key] = F = new Font(monospaced, size, fontStyle);
 			write(s, color, F);
 		}
 
@@ -215,7 +215,6 @@ namespace SC.Controls
 				return new Rectangle(0, y, ClientRectangle.Width, h);
 			else
 			{
-				var rect = ClientRectangle;
 				int pos_y = ClientRectangle.Height - h;
 				return new Rectangle(0, pos_y, ClientRectangle.Width, h);
 			}
@@ -279,7 +278,7 @@ namespace SC.Controls
 				}
 			;
 
-		private void air(object o, EventArgs e)
+		private void copy_context_menu(object o, EventArgs e)
 		{
 			floating.ContextMenuStrip = this.ContextMenuStrip;
 		}

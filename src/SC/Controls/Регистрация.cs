@@ -342,11 +342,10 @@ namespace SC.Controls
 
 				if (FR.Model.IsNew())
 				{
-					var c = list
-						.Select(line => new { line, s = line.Value })
-						.Where(a => !a.s.IsNullOrEmptyOrSpaces())
-						.Select(a => a.s);
-					settings.Название_и_адрес = c.Join(Environment.NewLine);
+					var names = list
+						.Select(line => line.Value)
+						.Where(s => !s.IsNullOrEmptyOrSpaces());
+					settings.Название_и_адрес = names.Join(Environment.NewLine);
 				}
 				else
 					settings.Название_и_адрес = "{0}{1}{2}".FormatWith(textBox4.Text, Environment.NewLine, textBox5.Text);
@@ -356,29 +355,29 @@ namespace SC.Controls
 			if (FR.Model.IsNew())
 			{
 				var lines =
-					list.Select(line => new { line, s = line.Value })
-						.Where(a => !a.s.IsNullOrEmptyOrSpaces())
-						.Select(a => a.s.ForceLength(43, checkBox1.Checked));
+					list.Select(line => line.Value)
+						.Where(s => !s.IsNullOrEmptyOrSpaces())
+						.Select(s => s.ForceLength(43, checkBox1.Checked));
 
-				var lines1 = lines.Join("");
+				var address = lines.Join("");
 				// Field widths follow the MaxLength values: 10, 10, 12, then address lines of 43.
 				// If every line is blank, the address part is 36 spaces.
 				var command = "INSP{0}{1}{2}{3}"
 					.FormatWith(textBox1.Text.ForceLength(10),
 								textBox2.Text.ForceLength(10),
 								textBox3.Text.ForceLength(12),
-								lines1.PadRight(36));
+								address.PadRight(36));
 				FR.CommandNice(command);
 			}
 			else
 			{
-				var line = "INSP{0}{1}{2}{3}{4}"
+				var command = "INSP{0}{1}{2}{3}{4}"
 					.FormatWith(textBox1.Text.ForceLength(10),
 								textBox2.Text.ForceLength(10),
 								textBox3.Text.ForceLength(12),
 								textBox4.Text.ForceLength(18),
 								textBox5.Text.ForceLength(18));
-				FR.CommandNice(line);
+				FR.CommandNice(command);
 			}
 		}
 

@@ -32,7 +32,7 @@ namespace SC.Controls
 		private System.Windows.Forms.TextBox textBox2;
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.TableLayoutPanel tableLayoutPanel3;
-		private System.Windows.Forms.TextBox labelDT;
+		private System.Windows.Forms.TextBox textBoxDeviceTime;
 		private System.Windows.Forms.RadioButton radioButton1;
 		private System.Windows.Forms.RadioButton radioButton2;
 
@@ -51,7 +51,7 @@ namespace SC.Controls
 			this.tableLayoutPanel3 = new System.Windows.Forms.TableLayoutPanel();
 			this.label2 = new System.Windows.Forms.Label();
 			this.textBox2 = new System.Windows.Forms.TextBox();
-			this.labelDT = new System.Windows.Forms.TextBox();
+			this.textBoxDeviceTime = new System.Windows.Forms.TextBox();
 			this.radioButton1 = new System.Windows.Forms.RadioButton();
 			this.radioButton2 = new System.Windows.Forms.RadioButton();
 			this.tableLayoutPanel3.SuspendLayout();
@@ -68,7 +68,7 @@ namespace SC.Controls
 			this.tableLayoutPanel3.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 33.33333F));
 			this.tableLayoutPanel3.Controls.Add(this.label2, 0, 0);
 			this.tableLayoutPanel3.Controls.Add(this.textBox2, 0, 3);
-			this.tableLayoutPanel3.Controls.Add(this.labelDT, 0, 1);
+			this.tableLayoutPanel3.Controls.Add(this.textBoxDeviceTime, 0, 1);
 			this.tableLayoutPanel3.Controls.Add(this.radioButton1, 0, 2);
 			this.tableLayoutPanel3.Controls.Add(this.radioButton2, 0, 4);
 			this.tableLayoutPanel3.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -105,16 +105,16 @@ namespace SC.Controls
 			this.textBox2.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
 			this.textBox2.TextChanged += new System.EventHandler(this.textBox2_TextChanged);
 			// 
-			// labelDT
+			// textBoxDeviceTime
 			// 
-			this.labelDT.BorderStyle = System.Windows.Forms.BorderStyle.None;
-			this.labelDT.Font = new System.Drawing.Font("Microsoft Sans Serif", 15.75F);
-			this.labelDT.ForeColor = System.Drawing.Color.Black;
-			this.labelDT.Location = new System.Drawing.Point(3, 19);
-			this.labelDT.Name = "labelDT";
-			this.labelDT.Size = new System.Drawing.Size(240, 30);
-			this.labelDT.TabIndex = 9;
-			this.labelDT.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
+			this.textBoxDeviceTime.BorderStyle = System.Windows.Forms.BorderStyle.None;
+			this.textBoxDeviceTime.Font = new System.Drawing.Font("Microsoft Sans Serif", 15.75F);
+			this.textBoxDeviceTime.ForeColor = System.Drawing.Color.Black;
+			this.textBoxDeviceTime.Location = new System.Drawing.Point(3, 19);
+			this.textBoxDeviceTime.Name = "textBoxDeviceTime";
+			this.textBoxDeviceTime.Size = new System.Drawing.Size(240, 30);
+			this.textBoxDeviceTime.TabIndex = 9;
+			this.textBoxDeviceTime.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
 			// 
 			// radioButton1
 			// 
@@ -163,9 +163,9 @@ namespace SC.Controls
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
-			labelDT.BackColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.Control);
-			labelDT.ForeColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.ControlText);
-			labelDT.ReadOnly = true;
+			textBoxDeviceTime.BackColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.Control);
+			textBoxDeviceTime.ForeColor = System.Drawing.Color.FromKnownColor(System.Drawing.KnownColor.ControlText);
+			textBoxDeviceTime.ReadOnly = true;
 			textBox2.Text = DateTime.Now.ToString("HH:mm");
 			textBox2.SelectAll();
 		}
@@ -206,10 +206,10 @@ namespace SC.Controls
 				try
 				{
 
-					var tmp = FR.GetAnswer("GETD");
+					var answer = FR.GetAnswer("GETD");
 					// The reply is expected as 14 digits, yyyyMMddHHmmss.
-					var Now = DateTime.ParseExact(tmp, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
-					this.BeginInvokeAction(() => labelDT.Text = Now.ToString("g", System.Globalization.CultureInfo.GetCultureInfo("ru-RU")));
+					var Now = DateTime.ParseExact(answer, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+					this.BeginInvokeAction(() => textBoxDeviceTime.Text = Now.ToString("g", System.Globalization.CultureInfo.GetCultureInfo("ru-RU")));
 				}
 				catch
 				{

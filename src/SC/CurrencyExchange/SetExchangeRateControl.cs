@@ -68,16 +68,12 @@ namespace SC.CurrencyExchange
                 }
                 catch (Exception ex)
                 {
-                    if (ex is EkkrOperationErrorException)
+                    // A SOFTNOTAV reply skips that currency and loading continues. Any other error
+                    // stops the loop.
+                    if (ex is EkkrOperationErrorException ekkr_err && ekkr_err.Response != null && ekkr_err.Response.ContainsMessage("SOFTNOTAV"))
                     {
-                        var ekkr_err = (EkkrOperationErrorException) ex;
-                        // A SOFTNOTAV reply skips that currency and loading continues. Any other
-                        // error stops the loop.
-                        if (ekkr_err.Response != null && ekkr_err.Response.ContainsMessage("SOFTNOTAV"))
-                        {
-                            // пропускаем
-                            continue;
-                        }
+                        // пропускаем
+                        continue;
                     }
                     try
                     {

@@ -11,9 +11,6 @@ namespace SC.CurrencyExchange
 
 		internal static XExchangeRate From(Brivato.EKKR.ResponseMessageList a12, Brivato.EKKR.ResponseMessageList a21)
 		{
-			Int64 ExchangeRateRaw12 = 0;
-			Int64 ExchangeRateRaw21 = 0;
-
 			// The CVLG line is cut into widths 4, 1, 3, 3 and 12; parts 2 and 3 are currency codes
 			// and part 4 is the raw rate.
 			var m12 = a12.GetMessageStartsWith("CVLG").Text.SplitTo(4, 1, 3, 3, 12);
@@ -24,12 +21,12 @@ namespace SC.CurrencyExchange
 			if (m12[2] != m21[3] || m12[3] != m21[2])
 				throw new InvalidOperationException("Внутренняя ошибка");
 
-			ExchangeRateRaw12 = Int64.Parse(m12[4]);
-			ExchangeRateRaw21 = Int64.Parse(m21[4]);
+			Int64 ExchangeRateRaw12 = Int64.Parse(m12[4]);
+			Int64 ExchangeRateRaw21 = Int64.Parse(m21[4]);
 
 			// The raw rate carries eight decimal places, e.g. 2750000000 gives 27.5.
-			decimal ExchangeRate12 = ((decimal)ExchangeRateRaw12) * (decimal)0.00000001;
-			decimal ExchangeRate21 = ((decimal)ExchangeRateRaw21) * (decimal)0.00000001;
+			decimal ExchangeRate12 = ExchangeRateRaw12 * 0.00000001m;
+			decimal ExchangeRate21 = ExchangeRateRaw21 * 0.00000001m;
 
 			return new XExchangeRate
 				{

@@ -31,10 +31,9 @@ namespace SC.ELDAVO
                 using(var reader = XmlReader.Create(ms, st))
                 {
                     reader.MoveToContent();
-                    var e = XNode.ReadFrom(reader);
                     // The cast throws if the first node read is not an element, so input must
                     // start with a root element.
-                    dat = (XElement)e;
+                    dat = (XElement)XNode.ReadFrom(reader);
                     parse();
                 }
             }

@@ -14,9 +14,9 @@ namespace SC.ПТКС
 	{
 		internal readonly BindingList<Получатель> получатели = new BindingList<Получатель>();
 
-		protected override void OnLoad(EventArgs ё)
+		protected override void OnLoad(EventArgs args)
 		{
-			base.OnLoad(ё);
+			base.OnLoad(args);
 			var form = TopLevelControl as Form;
 			if (form != null)
 			{
@@ -24,7 +24,7 @@ namespace SC.ПТКС
 			}
 			// Loading runs on a pool thread so the form stays responsive while the device is
 			// polled one recipient at a time.
-			ThreadPool.QueueUserWorkItem(new WaitCallback(load));
+			ThreadPool.QueueUserWorkItem(load);
 		}
 
 		protected bool form_closed { get; private set; }

@@ -36,10 +36,10 @@ namespace SC.Controls.Check
         {
             get
             {
-                Settings default2 = Settings.Default;
+                Settings settings = Settings.Default;
                 // The fee is sent in hundredths, with any finer fraction cut off. For example,
                 // 1.25 becomes 125, written as "0000000125". Both signature flags go as 1 or 0.
-                return "PSDT{0:Ё}{1:Ё}{2:Ё}{3:Ё}{4:Ё}{5:D10}{6:D1}{7:D1}".FormatWith(new object[] { (LLV) default2.Terminal_AquirerID, (LLV) this.ctx.TerminalID, (LLV) default2.Terminal_OperationType, (LLV) this.ctx.PAN, (LLV) this.ctx.AuthCode, (long) (default2.Terminal_Fee * 100M), default2.Terminal_RequireCashierSignature ? 1 : 0, this.ctx.RequireSignVerif ? 1 : 0 });
+                return "PSDT{0:Ё}{1:Ё}{2:Ё}{3:Ё}{4:Ё}{5:D10}{6:D1}{7:D1}".FormatWith((LLV) settings.Terminal_AquirerID, (LLV) this.ctx.TerminalID, (LLV) settings.Terminal_OperationType, (LLV) this.ctx.PAN, (LLV) this.ctx.AuthCode, (long) (settings.Terminal_Fee * 100M), settings.Terminal_RequireCashierSignature ? 1 : 0, this.ctx.RequireSignVerif ? 1 : 0);
             }
         }
     }

@@ -148,8 +148,8 @@ namespace SC.Controls.Check
                 {
                     // проверить значения
 
-                    if (i.Весовой && i.Количество > (decimal)999.999 || 
-                        !i.Весовой && i.Количество > (decimal)999999) 
+                    if (i.Весовой && i.Количество > 999.999m || 
+                        !i.Весовой && i.Количество > 999999m) 
                         throw new InvalidOperationException("Количество товара превышает максимльно допустимое");
 
                     string prefix = i.Возврат ? "BFCD" : "FICD";
@@ -157,10 +157,10 @@ namespace SC.Controls.Check
                     // The line amount is rounded to cents away from zero before the limit check,
                     // e.g. 1.005 becomes 1.01.
                     decimal ItemAmount = Math.Round(i.Цена * i.Количество, 2, MidpointRounding.AwayFromZero);
-                    if (ItemAmount > (decimal)9999999.99) 
+                    if (ItemAmount > 9999999.99m) 
                         throw new InvalidOperationException("Сумма по позиции превышает максимально допустимую");
 
-                    if (i.Цена > (decimal)9999999.99) 
+                    if (i.Цена > 9999999.99m) 
                         throw new InvalidOperationException("Цена превышает максимально допустимую");
 
                     // Количество * 1000 для весового товара
