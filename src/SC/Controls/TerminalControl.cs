@@ -62,7 +62,7 @@ namespace SC.Controls
 			floating.Font = new Font(special_font.FontFamily, 10, FontStyle.Bold);
 			floating.Bounds = recalc_floating_bounds();
 			floating.KeyDown += floating_KeyDown;
-			ContextMenuStripChanged += (o, e) => { floating.ContextMenuStrip = this.ContextMenuStrip; };
+			ContextMenuStripChanged += copy_context_menu;
 
 			LanguageOption = System.Windows.Forms.RichTextBoxLanguageOptions.UIFonts;
 
